@@ -1,0 +1,35 @@
+using System.Net.Http;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+
+namespace System.Net.Http
+{
+    public static class HttpContentExtensions
+    {
+        /// <summary>
+        /// Uses Newtonsoft.Json, not System.Text.Json, so attributes and casing rules come from
+        /// Newtonsoft.
+        /// </summary>
+        public static async ValueTask<T> ReadAsJsonAsync<T>(this HttpContent content)
+        {
+            var json = await content.ReadAsStringAsync();
+
+            if (json.IsNull())
+            {
+                return default;
+            }
+
+            // A parse error is rethrown unchanged, with its original stack trace.
+            try
+            {
+                var result = JsonConvert.DeserializeObject<T>(json);
+                return result;
+            }
+            catch (System.Exception e)
+            {
+                _ = e.Message;
+                throw;
+            }
+        }
+    }
+}
