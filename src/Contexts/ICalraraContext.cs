@@ -1,8 +1,6 @@
 using Calrara.Fx.Caching;
 using Calrara.Fx.Models.Contexts;
 using Calrara.Fx.Models.Identities;
-using Calrara.Fx.Models.Exceptions;
-using Calrara.Fx.Security.Verification;
 using Calrara.Fx.Security;
 using System;
 

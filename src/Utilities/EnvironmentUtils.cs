@@ -28,7 +28,7 @@ namespace Calrara.Fx.Utilities
         [Obsolete]
         public static bool IsOnline(ICalraraContext calraraContext)
         {
-            return calraraContext.Environment.BackendRuntime.Value == CalraraBackendRuntimes.SharePointServer.Value;
+            return calraraContext.Environment.BackendRuntime.Value == CalraraBackendRuntimes.M365.Value;
         }
 
         [Obsolete("Use CalraraBackendRuntimes.IsBackendSharePointServer() instead")]

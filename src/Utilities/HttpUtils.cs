@@ -41,7 +41,7 @@ namespace Calrara.Fx.Utilities
             }
         }
 
-        public static async ValueTask<ApiResponse<T>> EnsureApiErrorLogged<T>(ILogger logger, string message, Func<ValueTask<ApiResponse<T>>> func)
+        public static async ValueTask<ApiResponse<T>> EnsureApiErrorLogged<T>(this ILogger logger, string message, Func<ValueTask<ApiResponse<T>>> func)
         {
             try
             {
@@ -56,7 +56,7 @@ namespace Calrara.Fx.Utilities
             }
         }
 
-        public static async ValueTask<ApiResponse> EnsureApiErrorLogged(ILogger logger, string message, Func<ValueTask<ApiResponse>> func)
+        public static async ValueTask<ApiResponse> EnsureApiErrorLogged(this ILogger logger, string message, Func<ValueTask<ApiResponse>> func)
         {
             try
             {
