@@ -1,0 +1,9 @@
+namespace Calrara.Fx.Models.DataMigrationsHistory
+{
+    /// <summary>
+    /// The migration history together with its tracking state.
+    /// </summary>
+    public class DataMigrationsHistoryWithTracking
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Calrara.Fx.Models.EnterpriseGlossaries
+{
+    /// <summary>
+    /// A stored enterprise glossary.
+    /// </summary>
+    public class EnterpriseGlossaryInstance
+    {
+    }
+}

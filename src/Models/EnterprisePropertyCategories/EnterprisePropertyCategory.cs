@@ -1,0 +1,9 @@
+namespace Calrara.Fx.Models.EnterprisePropertyCategories
+{
+    /// <summary>
+    /// A category that groups enterprise properties.
+    /// </summary>
+    public class EnterprisePropertyCategory
+    {
+    }
+}

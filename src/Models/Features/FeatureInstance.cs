@@ -1,0 +1,9 @@
+namespace Calrara.Fx.Models.Features
+{
+    /// <summary>
+    /// An activated instance of a feature.
+    /// </summary>
+    public class FeatureInstance
+    {
+    }
+}

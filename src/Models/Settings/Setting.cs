@@ -1,0 +1,9 @@
+namespace Calrara.Fx.Models.Settings
+{
+    /// <summary>
+    /// A stored setting.
+    /// </summary>
+    public class Setting
+    {
+    }
+}
