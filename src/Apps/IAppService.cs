@@ -1,7 +1,5 @@
 using Newtonsoft.Json.Linq;
-using Calrara.Fx.AppGroups;
 using Calrara.Fx.Caching;
-using Calrara.Fx.Models.AppGroups;
 using Calrara.Fx.Models.Apps;
 using Calrara.Fx.Models.Queries;
 using Calrara.Fx.Queries;

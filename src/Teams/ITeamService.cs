@@ -1,5 +1,4 @@
 using Calrara.Fx.Models.Deployments;
-using Calrara.Fx.Models.Subscriptions;
 using Calrara.Fx.Models.Teams;
 using Calrara.Fx.Models.Tenant;
 using System.Threading.Tasks;

@@ -1,0 +1,9 @@
+namespace Calrara.Fx.Models.Apps
+{
+    /// <summary>
+    /// A query for app instances.
+    /// </summary>
+    public class AppInstanceQuery
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Calrara.Fx.Models.Apps
+{
+    /// <summary>
+    /// A user of app instances.
+    /// </summary>
+    public class AppInstancesUser
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Calrara.Fx.Models.CalraraCloudSyncTracking
+{
+    /// <summary>
+    /// A tracked sync definition.
+    /// </summary>
+    public class CalraraCloudSyncTrackingDefinition
+    {
+    }
+}

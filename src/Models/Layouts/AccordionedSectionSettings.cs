@@ -1,0 +1,9 @@
+namespace Calrara.Fx.Models.Layouts
+{
+    /// <summary>
+    /// The settings of a accordioned section.
+    /// </summary>
+    public class AccordionedSectionSettings
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Calrara.Fx.Models.Layouts
+{
+    /// <summary>
+    /// The settings of a columned section.
+    /// </summary>
+    public class ColumnedSectionSettings
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Calrara.Fx.Models.Layouts
+{
+    /// <summary>
+    /// A built layout.
+    /// </summary>
+    public class Layout
+    {
+    }
+}

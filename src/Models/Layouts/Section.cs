@@ -1,0 +1,9 @@
+namespace Calrara.Fx.Models.Layouts
+{
+    /// <summary>
+    /// A section of a layout with its settings.
+    /// </summary>
+    public class Section<TSettings>
+    {
+    }
+}

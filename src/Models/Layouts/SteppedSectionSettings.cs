@@ -1,0 +1,9 @@
+namespace Calrara.Fx.Models.Layouts
+{
+    /// <summary>
+    /// The settings of a stepped section.
+    /// </summary>
+    public class SteppedSectionSettings
+    {
+    }
+}

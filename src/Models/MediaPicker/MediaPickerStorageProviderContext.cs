@@ -1,0 +1,9 @@
+namespace Calrara.Fx.Models.MediaPicker
+{
+    /// <summary>
+    /// Tells a storage provider where an image is stored.
+    /// </summary>
+    public class MediaPickerStorageProviderContext
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Calrara.Fx.Models.MicrosoftSearch
+{
+    /// <summary>
+    /// The body of a Microsoft Search request.
+    /// </summary>
+    public class MSSearchRequestBody
+    {
+    }
+}

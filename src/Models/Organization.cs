@@ -1,0 +1,9 @@
+namespace Calrara.Fx.Models
+{
+    /// <summary>
+    /// The organization data.
+    /// </summary>
+    public class Organization
+    {
+    }
+}

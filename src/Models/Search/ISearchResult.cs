@@ -1,0 +1,9 @@
+namespace Calrara.Fx.Models.Search
+{
+    /// <summary>
+    /// The results of a search.
+    /// </summary>
+    public interface ISearchResult<TIndexedDocument>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Calrara.Fx.Models.Search
+{
+    /// <summary>
+    /// A query against a search index.
+    /// </summary>
+    public class SearchQuery
+    {
+    }
+}

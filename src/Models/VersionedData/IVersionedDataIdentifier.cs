@@ -1,0 +1,9 @@
+namespace Calrara.Fx.Models.VersionedData
+{
+    /// <summary>
+    /// Identifies versioned data.
+    /// </summary>
+    public interface IVersionedDataIdentifier
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Calrara.Fx.Models.VersionedLayouts
+{
+    /// <summary>
+    /// An alternate layout of a versioned layout.
+    /// </summary>
+    public class VersionedAlternateLayout
+    {
+    }
+}

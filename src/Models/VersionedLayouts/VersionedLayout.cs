@@ -1,0 +1,9 @@
+namespace Calrara.Fx.Models.VersionedLayouts
+{
+    /// <summary>
+    /// A layout whose definition is versioned.
+    /// </summary>
+    public class VersionedLayout
+    {
+    }
+}

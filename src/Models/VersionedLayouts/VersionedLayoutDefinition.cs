@@ -1,0 +1,9 @@
+namespace Calrara.Fx.Models.VersionedLayouts
+{
+    /// <summary>
+    /// The definition of a versioned layout.
+    /// </summary>
+    public class VersionedLayoutDefinition
+    {
+    }
+}
