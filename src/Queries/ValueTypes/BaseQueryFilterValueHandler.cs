@@ -23,6 +23,9 @@ public class BaseQueryFilterValueHandler : IQueryFilterValueHandler
     /// </summary>
     protected IList<string> SpecialPropertyNames { get; }
 
+    /// <summary>
+    /// Creates a handler that writes into the given filter of the given property.
+    /// </summary>
     public BaseQueryFilterValueHandler(string internalName, QueryFilter queryFilter, IList<string> specialPropertyNames)
     {
         InternalName = internalName;

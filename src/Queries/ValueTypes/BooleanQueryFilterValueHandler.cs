@@ -8,6 +8,9 @@ namespace Calrara.Fx.Queries.ValueTypes;
 /// </summary>
 public class BooleanQueryFilterValueHandler : BaseQueryFilterValueHandler
 {
+    /// <summary>
+    /// Creates a handler that writes into the given filter of the given property.
+    /// </summary>
     public BooleanQueryFilterValueHandler(string internalName, QueryFilter queryFilter, IList<string> specialPropertyNames)
         : base(internalName, queryFilter, specialPropertyNames)
     {

@@ -8,6 +8,9 @@ namespace Calrara.Fx.Queries.ValueTypes;
 /// </summary>
 public class DateTimeQueryFilterValueHandler : BaseQueryFilterValueHandler
 {
+    /// <summary>
+    /// Creates a handler that writes into the given filter of the given property.
+    /// </summary>
     public DateTimeQueryFilterValueHandler(string internalName, QueryFilter queryFilter, IList<string> specialPropertyNames)
         : base(internalName, queryFilter, specialPropertyNames)
     {

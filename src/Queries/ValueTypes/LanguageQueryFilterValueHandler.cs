@@ -11,6 +11,9 @@ namespace Calrara.Fx.Queries.ValueTypes;
 /// </summary>
 public class LanguageQueryFilterValueHandler : BaseQueryFilterValueHandler
 {
+    /// <summary>
+    /// Creates a handler that writes into the given filter of the given property.
+    /// </summary>
     public LanguageQueryFilterValueHandler(string internalName, QueryFilter queryFilter, IList<string> specialPropertyNames)
         : base(internalName, queryFilter, specialPropertyNames)
     {

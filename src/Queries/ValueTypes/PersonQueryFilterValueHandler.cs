@@ -8,6 +8,9 @@ namespace Calrara.Fx.Queries.ValueTypes;
 /// </summary>
 public class PersonQueryFilterValueHandler : BaseQueryFilterValueHandler
 {
+    /// <summary>
+    /// Creates a handler that writes into the given filter of the given property.
+    /// </summary>
     public PersonQueryFilterValueHandler(string internalName, QueryFilter queryFilter, IList<string> specialPropertyNames)
         : base(internalName, queryFilter, specialPropertyNames)
     {

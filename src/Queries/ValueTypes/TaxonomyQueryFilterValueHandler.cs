@@ -7,6 +7,9 @@ namespace Calrara.Fx.Queries.ValueTypes;
 /// </summary>
 public class TaxonomyQueryFilterValueHandler : BaseQueryFilterValueHandler
 {
+    /// <summary>
+    /// Creates a handler that writes into the given filter of the given property.
+    /// </summary>
     public TaxonomyQueryFilterValueHandler(string internalName, QueryFilter queryFilter, IList<string> specialPropertyNames)
         : base(internalName, queryFilter, specialPropertyNames)
     {
