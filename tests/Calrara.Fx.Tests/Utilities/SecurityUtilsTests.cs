@@ -13,7 +13,10 @@ namespace Calrara.Fx.Tests.Utilities
 
             Assert.NotEqual(cipher, SecurityUtils.Encrypt("hello æøå", "pass"));
             Assert.Equal("hello æøå", SecurityUtils.Decrypt(cipher, "pass"));
-            Assert.ThrowsAny<CryptographicException>(() => SecurityUtils.Decrypt(cipher, "wrong"));
+            // A wrong key usually breaks the padding; when the padding happens to pass, the text is garbage.
+            string wrong;
+            try { wrong = SecurityUtils.Decrypt(cipher, "wrong"); } catch (CryptographicException) { wrong = null; }
+            Assert.NotEqual("hello æøå", wrong);
         }
 
         [Fact]
