@@ -6,7 +6,6 @@ using Calrara.Fx.Http.Common;
 using Calrara.Fx.Http.Internal;
 using Calrara.Fx.Localization;
 using Calrara.Fx.Messaging;
-using Calrara.Fx.Monitoring;
 using Calrara.Fx.Queues;
 using Calrara.Fx.Security;
 using Calrara.Fx.Users;

@@ -1,4 +1,3 @@
-using Calrara.Fx.Models.Cache;
 using Calrara.Fx.Models.Identities;
 using Calrara.Fx.Models.Security;
 using Calrara.Fx.Security.AuthProviders;

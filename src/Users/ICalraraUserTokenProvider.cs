@@ -1,5 +1,4 @@
 using Calrara.Fx.Models.Security;
-using Calrara.Fx.Services;
 using System.Threading.Tasks;
 
 namespace Calrara.Fx.Users

@@ -1,7 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 using Calrara.Fx.Caching;
 using Calrara.Fx.Messaging;
-using Calrara.Fx.NetStandard.DependencyInjection;
 using Calrara.Fx.Security;
 using System;
 

@@ -143,18 +143,4 @@ namespace Calrara.Fx.Tests.Utilities
             public void SetToAnonymousIdentity() => throw new NotSupportedException();
         }
     }
-
-    /// <summary>
-    /// Keeps "message: exception message" of each entry.
-    /// </summary>
-    internal class ListLogger : ILogger
-    {
-        public List<string> Entries { get; } = new();
-        public IDisposable BeginScope<TState>(TState state) where TState : notnull => null;
-        public bool IsEnabled(LogLevel logLevel) => true;
-        public void Log<TState>(LogLevel logLevel, EventId eventId, TState state, Exception exception, Func<TState, Exception, string> formatter)
-        {
-            Entries.Add(formatter(state, exception) + ": " + exception?.Message);
-        }
-    }
 }

@@ -7,17 +7,8 @@ using Microsoft.IdentityModel.Tokens;
 using Calrara.Fx.Contexts;
 using Calrara.Fx.Http.Common;
 using Calrara.Fx.Http.Common.RequestConfiguration;
-using Calrara.Fx.Http.Common.ResponseTypes;
-using Calrara.Fx.Http.Common.ResponseTypes.Extensions;
-using Calrara.Fx.Http.Exceptions;
 using Calrara.Fx.Http.CalraraServiceHttpClient;
-using Calrara.Fx.Http.Preconfigured.Common;
 using Calrara.Fx.Http.Preconfigured.HttpRequestConfigurations;
-using Calrara.Fx.Models.Response;
-using Calrara.Fx.Models.Response.Extensions;
-using Calrara.Fx.Models.Response.JsonResponseObject;
-using Calrara.Fx.Serialization;
-using Calrara.Fx.Threading.Extensions;
 
 namespace Calrara.Fx.Http.Preconfigured.HttpClients
 {
@@ -39,7 +30,7 @@ namespace Calrara.Fx.Http.Preconfigured.HttpClients
             {
                 // The result of the removal replaces the client from the previous step, so the
                 // removal must run after the user credentials are added.
-                usingCuuent = configuredHttpClient.RemoveHttpRequestConfiguration(serviceImplementation.ServiceCredentials) as IConfiguredHttpClient<GenericCalraraServiceImp>;
+                usingCuuent = usingCuuent.RemoveHttpRequestConfiguration(serviceImplementation.ServiceCredentials) as IConfiguredHttpClient<GenericCalraraServiceImp>;
             }
 
             return usingCuuent;

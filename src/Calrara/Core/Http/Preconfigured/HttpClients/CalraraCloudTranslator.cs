@@ -8,7 +8,6 @@ using Calrara.Fx.Http.Common;
 using Calrara.Fx.Http.Common.RequestConfiguration;
 using Calrara.Fx.Http.Internal;
 using Calrara.Fx.Http.CalraraServiceHttpClient;
-using Calrara.Fx.Http.Preconfigured.Extensions;
 using Calrara.Fx.Http.Preconfigured.HttpRequestConfigurations;
 using Calrara.Fx.Models.AppSettings;
 using Calrara.Fx.Models.Deployments;

@@ -1,0 +1,30 @@
+using Microsoft.Extensions.DependencyInjection;
+using Calrara.Fx.SystemEmail;
+using Calrara.Fx.Tags;
+using Calrara.Fx.Translation;
+
+namespace Calrara.Fx.HostConfiguration.ConfiguredImplementations
+{
+    /// <summary>
+    /// Registers the platform's business services over HTTP, scoped like the client they use.
+    /// </summary>
+    internal class BusinessServicesConfiguration : CalraraHostConfigurationBase
+    {
+        public BusinessServicesConfiguration(ICalraraNetStandardConfiguration config) : base(config)
+        {
+        }
+
+        public void AddImplementations()
+        {
+            AddImplementationsInternal(services =>
+            {
+                Config.RunOneTimeOnly(() =>
+                {
+                    services.AddScoped<ITagsService, TagsServiceOverHttp>();
+                    services.AddScoped<ISystemEmailService, SystemEmailServiceOverHttp>();
+                    services.AddScoped<ITranslatorTextService, TranslatorTextService>();
+                });
+            });
+        }
+    }
+}

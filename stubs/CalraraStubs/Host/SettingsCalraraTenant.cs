@@ -1,0 +1,32 @@
+// Stand-in for the host's deployment registry: the extensions and platform services are read
+// from settings (section "CalraraStubs") instead of the platform's deployment data.
+using Calrara.Fx.Models.Deployments;
+using Calrara.Fx.Tenant;
+using Microsoft.Extensions.Options;
+
+namespace CalraraStubs.Host;
+
+public class SettingsCalraraExtensions : ICalraraExtensions
+{
+    public SettingsCalraraExtensions(IOptions<StandInSettings> settings)
+    {
+        Current = new CalraraExtension { ExtensionId = settings.Value.ExtensionId };
+        All = new List<CalraraExtension> { Current };
+    }
+
+    public CalraraExtension Current { get; }
+    public IList<CalraraExtension> All { get; }
+}
+
+public class SettingsCalraraServices : ICalraraServices
+{
+    public SettingsCalraraServices(IOptions<StandInSettings> settings)
+    {
+        All = settings.Value.Services.Cast<ICalraraServiceDefinition>().ToList();
+    }
+
+    public ICalraraServiceDefinition Current => All.FirstOrDefault();
+    public IList<ICalraraServiceDefinition> All { get; }
+    public IList<ICalraraServiceDefinition> GetByExtension(CalraraExtension extension) => All;
+    public ICalraraServiceDefinition GetById(Guid calraraServiceId) => All.First(s => s.Id == calraraServiceId);
+}

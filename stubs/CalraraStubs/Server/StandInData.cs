@@ -1,0 +1,31 @@
+// Stand-in for the platform's stored data: the seed file (standin-data.json) of clients, users,
+// groups, memberships, roles and bindings, kept in memory.
+using Newtonsoft.Json;
+
+namespace CalraraStubs.Server;
+
+public class StandInData
+{
+    public List<StandInClient> Clients { get; set; } = new();
+    public List<StandInUser> Users { get; set; } = new();
+
+    /// <summary>Reads the seed file, relative to the program's folder unless rooted.</summary>
+    public static StandInData Load(string dataFile)
+    {
+        return JsonConvert.DeserializeObject<StandInData>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, dataFile)));
+    }
+}
+
+public class StandInClient
+{
+    public Guid ClientId { get; set; }
+    public string ClientSecret { get; set; }
+}
+
+public class StandInUser
+{
+    public Guid Id { get; set; }
+    public string Name { get; set; }
+    public string Email { get; set; }
+    public string TokenKey { get; set; }
+}
