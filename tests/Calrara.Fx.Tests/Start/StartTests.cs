@@ -1,3 +1,4 @@
+using Calrara.Fx.Caching;
 using Calrara.Fx.Contexts.Scoped;
 using Calrara.Fx.HostConfiguration;
 using Calrara.Fx.Models.Queues;
@@ -59,6 +60,8 @@ namespace Calrara.Fx.Tests.Start
             Assert.NotNull(scope.ServiceProvider.GetRequiredService<ITranslatorTextService>());
             Assert.NotNull(scope.ServiceProvider.GetRequiredService<IUserContextHandler>());
             Assert.Equal("QueueServiceOverHttp", scope.ServiceProvider.GetRequiredService<IQueueService>().GetType().Name);
+            Assert.Same(provider.GetRequiredService<ICalraraMemoryDependencyCache>(), provider.GetRequiredService<ICalraraMemoryCache>());
+            Assert.Same(provider.GetRequiredService<ICalraraSynchronizedMemoryCache>(), provider.GetRequiredService<CalraraTargetedSynchronizedMemoryCache>().Instance);
         }
 
         [Fact]
