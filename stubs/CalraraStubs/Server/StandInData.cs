@@ -28,4 +28,7 @@ public class StandInUser
     public string Name { get; set; }
     public string Email { get; set; }
     public string TokenKey { get; set; }
+
+    /// <summary>The user's profile properties by name (department, country, ...), read by the routes that filter users.</summary>
+    public Dictionary<string, object> Properties { get; set; } = new(StringComparer.OrdinalIgnoreCase);
 }
