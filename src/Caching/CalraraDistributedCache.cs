@@ -1,5 +1,6 @@
 using Microsoft.Extensions.Caching.Distributed;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using System;
 using System.Threading.Tasks;
 
@@ -34,11 +35,19 @@ namespace Calrara.Fx.Caching
         }
 
         /// <summary>
-        /// The wrapper stored by a refresh method; null when the key holds nothing.
+        /// The wrapper stored by a refresh method, or a stored T wrapped without expiry; null when
+        /// the key holds nothing.
         /// </summary>
         public IRefreshableCacheObject<T> GetAsRefreshableCache<T>(string key)
         {
-            return Get<RefreshableCacheObject<T>>(key);
+            var json = _distributedCache.GetString(key);
+            if (json == null)
+            {
+                return null;
+            }
+            return JToken.Parse(json) is JObject { Count: 2 } stored && stored.ContainsKey(nameof(RefreshableCacheObject<T>.Value)) && stored.ContainsKey(nameof(RefreshableCacheObject<T>.Expires))
+                ? stored.ToObject<RefreshableCacheObject<T>>()
+                : new RefreshableCacheObject<T>(Read<T>(json), null);
         }
 
         /// <inheritdoc />

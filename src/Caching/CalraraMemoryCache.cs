@@ -265,7 +265,8 @@ namespace Calrara.Fx.Caching
             {
                 PublishChange(key);
             }
-            return CacheResult<T>.Cached(entry);
+            // A dependency that had changed already has dropped the value again.
+            return CacheResult<T>.Cached(entry, StoredEntryOf(key) == entry);
         }
 
         /// <summary>

@@ -155,10 +155,11 @@ namespace Calrara.Fx.Caching
 
         /// <summary>
         /// The value of a stored entry; default when the entry holds something that is not a T.
+        /// IsCached is false for an entry that was dropped as it was stored.
         /// </summary>
-        public static CacheResult<T> Cached(StoredEntry entry)
+        public static CacheResult<T> Cached(StoredEntry entry, bool isCached = true)
         {
-            return new CacheResult<T>(entry, entry.Value is T value ? value : default, true);
+            return new CacheResult<T>(entry, entry.Value is T value ? value : default, isCached);
         }
 
         /// <summary>

@@ -24,7 +24,7 @@ namespace Calrara.Fx.HostConfiguration
         private HashSet<MethodInfo> oneTimeActions = new();
         private HashSet<string> claimedSlots = new();
         private List<Type> startupSingletonTypes = new();
-        private readonly CalraraFxOptions options;
+        private CalraraFxOptions options;
 
         private CalraraNetStandardConfiguration()
         {
@@ -67,6 +67,7 @@ namespace Calrara.Fx.HostConfiguration
             oneTimeActions = new();
             claimedSlots = new();
             startupSingletonTypes = new();
+            options = new CalraraFxOptions(this);
         }
 
         internal void AddRegistration(Action<IServiceCollection> registration) => registrations.Add(registration);

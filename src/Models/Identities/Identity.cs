@@ -50,6 +50,7 @@ namespace Calrara.Fx.Models.Identities
         {
             var separator = uid?.IndexOf(':') ?? -1;
             if (separator < 0
+                || !Enum.GetNames<IdentityTypes>().Contains(uid[..separator], StringComparer.OrdinalIgnoreCase)
                 || !Enum.TryParse<IdentityTypes>(uid[..separator], true, out var type)
                 || !Guid.TryParse(uid[(separator + 1)..], out var id))
                 throw new FormatException($"'{uid}' is not an identity uid");
@@ -67,7 +68,8 @@ namespace Calrara.Fx.Models.Identities
                 IdentityTypes.User => new UserIdentity(id),
                 IdentityTypes.Group => new GroupIdentity(id),
                 IdentityTypes.Anonymous => new AnonymousIdentity(id),
-                _ => new DynamicGroupIdentity(id)
+                IdentityTypes.DynamicGroup => new DynamicGroupIdentity(id),
+                _ => throw new FormatException($"'{type}' is not an identity type")
             };
         }
 

@@ -20,13 +20,16 @@ public class SettingsCalraraExtensions : ICalraraExtensions
 
 public class SettingsCalraraServices : ICalraraServices
 {
+    private readonly List<StandInServiceDefinition> services;
+
     public SettingsCalraraServices(IOptions<StandInSettings> settings)
     {
-        All = settings.Value.Services.Cast<ICalraraServiceDefinition>().ToList();
+        services = settings.Value.Services;
+        All = services.Cast<ICalraraServiceDefinition>().ToList();
     }
 
     public ICalraraServiceDefinition Current => All.FirstOrDefault();
     public IList<ICalraraServiceDefinition> All { get; }
-    public IList<ICalraraServiceDefinition> GetByExtension(CalraraExtension extension) => All;
+    public IList<ICalraraServiceDefinition> GetByExtension(CalraraExtension extension) => services.Where(s => s.ExtensionId == extension.ExtensionId).ToList<ICalraraServiceDefinition>();
     public ICalraraServiceDefinition GetById(Guid calraraServiceId) => All.First(s => s.Id == calraraServiceId);
 }

@@ -22,4 +22,7 @@ public class StandInServiceDefinition : ICalraraServiceDefinition
 {
     public Guid Id { get; set; }
     public string Url { get; set; }
+
+    /// <summary>The extension that deploys the service; none for the platform's own services.</summary>
+    public Guid? ExtensionId { get; set; }
 }

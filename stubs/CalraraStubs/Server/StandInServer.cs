@@ -9,6 +9,7 @@ using Calrara.Fx.Models.Shared;
 using CalraraStubs.Host;
 using Microsoft.Extensions.Options;
 using Newtonsoft.Json;
+using System.Security.Cryptography;
 
 namespace CalraraStubs.Server;
 
@@ -56,8 +57,7 @@ public static class StandInServer
         var userToken = context.Request.Headers[IncludeUserCredentials.UserTokenHeaderName].ToString();
         if (app is AuthValidationSuccessResult && userToken.Length > 0)
         {
-            var tokenKey = context.RequestServices.GetRequiredService<StandInUserTokenProvider>().GetDecryptedToken(userToken).TokenKey;
-            app = await auth.AuthenticateWithTokenKeyAsync(tokenKey);
+            app = await auth.AuthenticateWithTokenKeyAsync(TokenKeyOf(context, userToken));
             context.Items[nameof(CurrentUser)] = (app as AuthValidationSuccessResult)?.Identity;
         }
 
@@ -67,5 +67,18 @@ public static class StandInServer
             return;
         }
         await next();
+    }
+
+    /// <summary>The token key the user token carries; null when it can't be decrypted.</summary>
+    private static string TokenKeyOf(HttpContext context, string userToken)
+    {
+        try
+        {
+            return context.RequestServices.GetRequiredService<StandInUserTokenProvider>().GetDecryptedToken(userToken)?.TokenKey;
+        }
+        catch (Exception e) when (e is FormatException or CryptographicException or JsonException)
+        {
+            return null;
+        }
     }
 }

@@ -93,8 +93,8 @@ namespace Calrara.Fx.Tests.Caching
             Assert.False(ignored.IsCached);
             Assert.Equal(6, _cache.GetOrSet("ignored", _ => 6));
 
-            _cache.Set("b", 1, _cache.GetKeyDependency("missing"));
-            _cache.Set("c", 1, ignored);
+            Assert.False(_cache.Set("b", 1, _cache.GetKeyDependency("missing")).IsCached);
+            Assert.False(_cache.Set("c", 1, ignored).IsCached);
             Assert.Equal(0, _cache.Get<int>("b"));
             Assert.Equal(0, _cache.Get<int>("c"));
         }

@@ -1,5 +1,6 @@
 using Calrara.Fx.Caching;
 using Calrara.Fx.Models.Deployments;
+using CalraraStubs.Host;
 using Microsoft.Extensions.Caching.Distributed;
 using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.Logging.Abstractions;
@@ -10,7 +11,7 @@ namespace Calrara.Fx.Tests.Caching
 {
     public class SharedCacheTests
     {
-        private readonly InMemoryBus _bus = new();
+        private readonly InMemoryMessageBusFactory _bus = new();
         private readonly Guid _extensionId = Guid.NewGuid();
 
         [Fact]
@@ -114,6 +115,9 @@ namespace Calrara.Fx.Tests.Caching
             Assert.Equal(4, await cache.GetAndRefreshIfNeededAsync("z", TimeSpan.Zero, _ => Task.FromResult(++runs)));
             Assert.Equal(5, await cache.GetAndRefreshIfNeededAsync("z", TimeSpan.Zero, _ => Task.FromResult(++runs)));
             Assert.Equal(3, cache.GetAsRefreshableCache<int>("r").Value);
+            cache.Set("plain", new CalraraExtension { ExtensionId = _extensionId });
+            Assert.Equal(_extensionId, cache.GetAsRefreshableCache<CalraraExtension>("plain").Value.ExtensionId);
+            Assert.Null(cache.GetAsRefreshableCache<int>("a").Expires);
         }
     }
 }

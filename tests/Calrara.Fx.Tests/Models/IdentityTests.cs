@@ -27,9 +27,12 @@ namespace Calrara.Fx.Tests.Models
         [InlineData("bob")]
         [InlineData("Robot:11111111-1111-1111-1111-111111111111")]
         [InlineData("User:1")]
+        [InlineData("9:11111111-1111-1111-1111-111111111111")]
+        [InlineData("User, Group:11111111-1111-1111-1111-111111111111")]
+        [InlineData("{\"type\":9,\"id\":\"11111111-1111-1111-1111-111111111111\"}")]
         public void ParseRejectsWhatIsNotAUid(string uid)
         {
-            Assert.Throws<FormatException>(() => Identity.Parse(uid));
+            Assert.Throws<FormatException>(() => uid.StartsWith('{') ? JsonConvert.DeserializeObject<Identity>(uid) : Identity.Parse(uid));
         }
 
         [Fact]

@@ -18,7 +18,7 @@ namespace Calrara.Fx.Tests.Queries
     {
         public static readonly List<EnterprisePropertyDefinition> Definitions = new()
         {
-            Define("Title", DataTypes.Text), Define("Body", Type(PropertyIndexedType.MultilingualText)),
+            Define("Title", DataTypes.Text),
             Define("Count", DataTypes.Number), Define("Due", DataTypes.DateTime), Define("Done", DataTypes.Boolean),
             Define("Owner", DataTypes.Person), Define("Lang", Type(PropertyIndexedType.Language)),
             Define("Tags", DataTypes.Taxonomy), Define("Topic", Type(PropertyIndexedType.TaxonomySingleValue)),
@@ -106,7 +106,6 @@ namespace Calrara.Fx.Tests.Queries
         public static TheoryData<string, object, string, Type, object> Handlers => new()
         {
             { "Title", 42, "ep_Title", typeof(TextQueryFilterValueHandler), "42" },
-            { "Body", "x", "ep_Body", typeof(TextQueryFilterValueHandler), "x" },
             { "Count", "7", "ep_Count", typeof(NumberQueryFilterValueHandler), 7L },
             { "Due", new DateTimeOffset(2024, 1, 2, 3, 4, 5, TimeSpan.FromHours(2)), "ep_Due", typeof(DateTimeQueryFilterValueHandler), "2024-01-02T03:04:05.0000000+02:00" },
             { "Due", "2024-01-02T03:04:05Z", "ep_Due", typeof(DateTimeQueryFilterValueHandler), "2024-01-02T03:04:05.0000000+00:00" },

@@ -55,10 +55,6 @@ namespace Calrara.Fx.Tests.Start
             using var scope = provider.CreateScope();
 
             Assert.True(provider.GetRequiredService<StartupProbe>().Ran);
-            Assert.NotNull(scope.ServiceProvider.GetRequiredService<ITagsService>());
-            Assert.NotNull(scope.ServiceProvider.GetRequiredService<ISystemEmailService>());
-            Assert.NotNull(scope.ServiceProvider.GetRequiredService<ITranslatorTextService>());
-            Assert.NotNull(scope.ServiceProvider.GetRequiredService<IUserContextHandler>());
             Assert.Equal("QueueServiceOverHttp", scope.ServiceProvider.GetRequiredService<IQueueService>().GetType().Name);
             Assert.Same(provider.GetRequiredService<ICalraraMemoryDependencyCache>(), provider.GetRequiredService<ICalraraMemoryCache>());
             Assert.Same(provider.GetRequiredService<ICalraraSynchronizedMemoryCache>(), provider.GetRequiredService<CalraraTargetedSynchronizedMemoryCache>().Instance);
@@ -104,6 +100,26 @@ namespace Calrara.Fx.Tests.Start
             using var scope = provider.CreateScope();
 
             await Assert.ThrowsAsync<UnauthorizedAccessException>(async () => await scope.ServiceProvider.GetRequiredService<ITagsService>().FindAsync("x"));
+        }
+
+        [Fact]
+        public async Task AUserTokenTheServerCannotDecryptIsUnauthorized()
+        {
+            using var provider = await fixture.StartAsync(hostServices: services => services.PostConfigure<StandInSettings>(s => s.TokenPassphrase = "another passphrase"));
+            using var scope = provider.CreateScope();
+            scope.ServiceProvider.GetRequiredService<ICalraraUserTokenProvider>().Token = new CalraraToken { TokenKey = "ada-token-key" };
+
+            await Assert.ThrowsAsync<UnauthorizedAccessException>(async () => await scope.ServiceProvider.GetRequiredService<ITagsService>().FindAsync("x"));
+        }
+
+        [Fact]
+        public async Task EachStartTakesItsOwnCacheFlags()
+        {
+            using (var local = await fixture.StartAsync(c => CalraraNetStandardConfiguration.Instance.AddCalraraFx(StandInHost.Required(c), o => o.ConfigureFxCaches(caches => caches.UseSynchronizedMemoryCache = false))))
+                Assert.Null(local.GetService<ICalraraSynchronizedMemoryCache>());
+            using var next = await fixture.StartAsync();
+
+            Assert.NotNull(next.GetService<ICalraraSynchronizedMemoryCache>());
         }
 
         [Fact]

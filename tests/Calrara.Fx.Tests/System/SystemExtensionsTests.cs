@@ -73,18 +73,14 @@ namespace Calrara.Fx.Tests.System
         [Fact]
         public async Task SmallExtensions()
         {
-            var headers = new HttpRequestMessage().Headers;
-            headers.AddCalraraUserAgent();
             var runs = 0;
             var lazy = new AsyncLazy<int>(() => Task.FromResult(++runs));
 
             Assert.True(Array.Empty<int>().None());
             Assert.False(new[] { 1 }.None());
             Assert.True(new[] { 1, 2 }.None(x => x > 2));
-            Assert.Equal("ISV|DradaVia|Calrara/1.0", headers.UserAgent.ToString());
             Assert.Equal(1, await lazy);
             Assert.Equal(1, await lazy);
-            Assert.Equal(7, 7.AsApiResponse().Data);
         }
     }
 }

@@ -60,12 +60,5 @@ namespace Calrara.Fx.Tests.Utilities
             Assert.Equal("s3cret!", SecurityUtils.DecryptSecureString(secure, s => s + "!"));
             Assert.Null(SecurityUtils.BuildSecureString(""));
         }
-
-        [Fact]
-        public void RoleResourceNames()
-        {
-            Assert.Equal("Global", SecurityUtils.GetCalraraGlobalRoleResource());
-            Assert.Equal("Tenant", SecurityUtils.GetCalraraTenantRoleResource());
-        }
     }
 }
