@@ -6,7 +6,9 @@ using Calrara.Fx.Contexts;
 using Calrara.Fx.Contexts.Scoped;
 using Calrara.Fx.Http.Internal;
 using Calrara.Fx.Http.Preconfigured.HttpClients.Calrara;
+using Calrara.Fx.Http.Preconfigured.HttpClients.Generic;
 using Calrara.Fx.Http.Preconfigured.HttpRequestConfigurations;
+using Calrara.Fx.Http.Preconfigured.HttpRequestConfigurations.Async;
 using Calrara.Fx.Models.AppSettings;
 using Calrara.Fx.Tenant;
 
@@ -52,11 +54,21 @@ namespace Calrara.Fx.HostConfiguration.ConfiguredImplementations
                         configureNewClient?.Invoke(client);
                         return client;
                     });
+                    services.AddHttpClient("ExternalResourcesHttpClient");
+                    services.AddSingleton<HttpClientFactoryForGenricServiceFunc>(sp => (uniqueName, configureNewClient, logicalConnectionName) =>
+                    {
+                        var client = sp.GetRequiredService<IHttpClientFactory>().CreateClient(logicalConnectionName);
+                        configureNewClient?.Invoke(client);
+                        return client;
+                    });
                     services.AddHttpClientConfiguration<CalraraCurrentServiceCredentials>();
                     services.AddHttpClientConfiguration<IncludeUserCredentials>();
                     services.AddAsConfiguredHttpClient<CalraraServiceApi>();
                     services.AddAsConfiguredHttpClient<CalraraCloudServiceApi>();
                     services.AddAsConfiguredHttpClient<CalraraCloudTranslator>();
+                    services.AddAsyncHttpClientConfiguration<Office365GraphAppOnlyAuth>();
+                    services.AddAsyncHttpClientConfiguration<Office365GraphCurrentUserAuth>();
+                    services.AddAsConfiguredHttpClient<Office365GraphServiceApi>();
 
                     services.AddScoped<IDynamicScopedContextProvider, DynamicScopedContextProvider>();
                     services.AddScoped<IScopedContextResolver, ScopedContextResolver>();

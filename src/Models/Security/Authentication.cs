@@ -43,6 +43,10 @@ namespace Calrara.Fx.Models.Security
     /// </summary>
     public class AccessTokenInfo
     {
+        /// <summary>
+        /// The token, sent as a bearer token.
+        /// </summary>
+        public string AccessToken { get; set; }
     }
 
     /// <summary>
@@ -50,6 +54,7 @@ namespace Calrara.Fx.Models.Security
     /// </summary>
     public enum AccessTokenResourceTypes
     {
+        MicrosoftGraph
     }
 
     /// <summary>

@@ -1,5 +1,8 @@
 // Stand-in for the platform's sign-in service: token keys and app credentials are checked
-// against the seed file; access tokens, refreshed tokens and invalidation are not served here.
+// against the seed file, and access tokens are handed out, a fresh value per call, to the seed's
+// users (by token key) and to the host's own client when the seed knows it; refreshed tokens and
+// invalidation are not served here.
+using Calrara.Fx.Models.AppSettings;
 using Calrara.Fx.Models.Identities;
 using Calrara.Fx.Models.Security;
 using Calrara.Fx.Security;
@@ -11,10 +14,13 @@ namespace CalraraStubs.Host;
 public class StandInAuthService : IAuthService
 {
     private readonly StandInData data;
+    private readonly CalraraSecuritySettings hostClient;
 
-    public StandInAuthService(StandInData data)
+    /// <summary>The host's client credentials are those its app-only access tokens are asked for with.</summary>
+    public StandInAuthService(StandInData data, CalraraSecuritySettings hostClient = null)
     {
         this.data = data;
+        this.hostClient = hostClient;
     }
 
     public IAzureAdAuthProviderService AzureAdProvider => null;
@@ -37,11 +43,15 @@ public class StandInAuthService : IAuthService
     public ValueTask<CalraraRefreshedToken> CreateRefreshedTokenAsync(string tokenKey) => throw NotServed();
     public ValueTask<AuthValidationResult> AuthenticateWithRefreshedTokenAsync(string refreshedToken) => throw NotServed();
     public Task<AuthValidationResult> CreateAnonymousValidationResult() => throw NotServed();
-    public ValueTask<AccessTokenInfo> GetAccessTokenWithCalraraTokenKeyAsync(string tokenKey, AccessTokenResourceTypes resourceType) => throw NotServed();
+    /// <summary>A fresh token for the user whose token key it is; refused for any other key.</summary>
+    public ValueTask<AccessTokenInfo> GetAccessTokenWithCalraraTokenKeyAsync(string tokenKey, AccessTokenResourceTypes resourceType)
+        => FreshToken(data.Users.Any(u => u.TokenKey == tokenKey), resourceType);
     public ValueTask<IEnumerable<AccessTokenInfo>> GetAccessTokensWithCalraraTokenKeyAsync(string tokenKey, IEnumerable<AccessTokenResourceTypes> resourceTypes) => throw NotServed();
     public ValueTask<AccessTokenInfo> GetAccessTokenWithCalraraTokenKeyAsync(string tokenKey, string resource) => throw NotServed();
     public ValueTask<IEnumerable<AccessTokenInfo>> GetAccessTokensWithCalraraTokenKeyAsync(string tokenKey, IEnumerable<string> resources) => throw NotServed();
-    public ValueTask<AccessTokenInfo> GetAppOnlyAccessTokenAsync(AccessTokenResourceTypes resourceType) => throw NotServed();
+    /// <summary>A fresh token for the host's client when the seed knows its credentials; refused otherwise.</summary>
+    public ValueTask<AccessTokenInfo> GetAppOnlyAccessTokenAsync(AccessTokenResourceTypes resourceType)
+        => FreshToken(hostClient != null && data.Clients.Any(c => c.ClientId == hostClient.ClientId && c.ClientSecret == hostClient.ClientSecret), resourceType);
     public ValueTask<IEnumerable<AccessTokenInfo>> GetAppOnlyAccessTokensAsync(IEnumerable<AccessTokenResourceTypes> resources) => throw NotServed();
     public ValueTask<AccessTokenInfo> GetAppOnlyAccessTokenAsync(string resource) => throw NotServed();
     public ValueTask<IEnumerable<AccessTokenInfo>> GetAppOnlyAccessTokensAsync(IEnumerable<string> resources) => throw NotServed();
@@ -49,6 +59,9 @@ public class StandInAuthService : IAuthService
     public ValueTask InvalidateTokensForUserAsync(Identity userIdentity) => throw NotServed();
     public ValueTask InvalidateAllTokensAsync() => throw NotServed();
     public ValueTask InvalidateAppOnlyAccessTokensAsync() => throw NotServed();
+
+    private static ValueTask<AccessTokenInfo> FreshToken(bool known, AccessTokenResourceTypes resourceType)
+        => known ? ValueTask.FromResult(new AccessTokenInfo { AccessToken = $"{resourceType}.{Guid.NewGuid():N}" }) : throw new UnauthorizedAccessException("The stand-in sign-in service does not know these credentials.");
 
     private static NotSupportedException NotServed() => new("The stand-in sign-in service serves token keys and app credentials only.");
 }

@@ -2,6 +2,7 @@
 // folder as its required implementations, with their settings from the "CalraraStubs" section.
 using Calrara.Fx.HostConfiguration;
 using Calrara.Fx.HostConfiguration.ConfiguredImplementations;
+using Calrara.Fx.Models.AppSettings;
 using CalraraStubs.Server;
 using Microsoft.Extensions.Options;
 
@@ -18,7 +19,7 @@ public static class StandInHost
     public static readonly Action<IFxAuthenticationRequiredImplementations> Authentication = authentication => authentication.AddUserTokenProvider<StandInUserTokenProvider>();
 
     public static readonly Action<IFxAuthenticationOptionalImplementations> SignIn = authentication =>
-        authentication.AddAuthService(sp => new StandInAuthService(StandInData.Load(sp.GetRequiredService<IOptions<StandInSettings>>().Value.DataFile)));
+        authentication.AddAuthService(sp => new StandInAuthService(StandInData.Load(sp.GetRequiredService<IOptions<StandInSettings>>().Value.DataFile), sp.GetRequiredService<IOptions<CalraraAppSettings>>().Value.CalraraSecuritySettings));
 
     public static readonly Action<IFxServiceBusRequiredImplementations> ServiceBus = bus =>
         bus.AddMessageBus<InMemoryMessageBus>().AddMessageBusFactory<InMemoryMessageBusFactory>().AddQueueBus<InMemoryQueueBus>();

@@ -4,13 +4,7 @@ using System.Text.Json.Serialization;
 using Microsoft.Extensions.DependencyInjection;
 using Calrara.Fx.Http.Common;
 using Calrara.Fx.Http.CalraraServiceHttpClient;
-using Calrara.Fx.Http.Preconfigured.Common;
-using Calrara.Fx.Http.Preconfigured.CommunicationLog;
-using Calrara.Fx.Http.Preconfigured.HttpClients.Office365GraphService.Model;
 using Calrara.Fx.Http.Preconfigured.HttpRequestConfigurations;
-using Calrara.Fx.Miscellaneous.Aspire;
-using Calrara.Fx.Models.CommunicationLog;
-using Calrara.Fx.Models.Threading;
 
 namespace Calrara.Fx.Http.Preconfigured.HttpClients
 {
