@@ -1,4 +1,3 @@
-using Calrara.Fx.Models.Subscriptions;
 using Calrara.Fx.Models.TargetingFilter;
 using System;
 using System.Collections.Generic;

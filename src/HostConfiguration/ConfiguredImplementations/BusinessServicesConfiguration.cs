@@ -1,6 +1,9 @@
 using Microsoft.Extensions.DependencyInjection;
+using Calrara.Fx.AuditLogs;
+using Calrara.Fx.EnterpriseProperties;
 using Calrara.Fx.SystemEmail;
 using Calrara.Fx.Tags;
+using Calrara.Fx.TargetingProperties;
 using Calrara.Fx.Translation;
 
 namespace Calrara.Fx.HostConfiguration.ConfiguredImplementations
@@ -23,6 +26,9 @@ namespace Calrara.Fx.HostConfiguration.ConfiguredImplementations
                     services.AddScoped<ITagsService, TagsServiceOverHttp>();
                     services.AddScoped<ISystemEmailService, SystemEmailServiceOverHttp>();
                     services.AddScoped<ITranslatorTextService, TranslatorTextService>();
+                    services.AddScoped<IAuditLogService, AuditLogServiceOverHttp>();
+                    services.AddScoped<IEnterprisePropertyServiceWithoutCache, EnterprisePropertyServiceWithoutCache>();
+                    services.AddScoped<ITargetingPropertyServiceWithoutCache, TargetingPropertyServiceWithoutCache>();
                 });
             });
         }

@@ -1,3 +1,5 @@
+using System;
+
 namespace Calrara.Fx.Models.Queues
 {
     /// <summary>
@@ -5,6 +7,15 @@ namespace Calrara.Fx.Models.Queues
     /// </summary>
     public class QueueMessage
     {
+        /// <summary>
+        /// The message's id, given by the platform when empty.
+        /// </summary>
+        public Guid Id { get; set; }
+
+        /// <summary>
+        /// The message itself, as JSON text.
+        /// </summary>
+        public string Message { get; set; }
     }
 
     /// <summary>
@@ -12,5 +23,20 @@ namespace Calrara.Fx.Models.Queues
     /// </summary>
     public class QueueMessageProgress
     {
+        /// <summary>
+        /// Where the message stands.
+        /// </summary>
+        public QueueMessageStatus Status { get; set; }
+    }
+
+    /// <summary>
+    /// The stages of handling a queue message.
+    /// </summary>
+    public enum QueueMessageStatus
+    {
+        Queued,
+        Processing,
+        Completed,
+        Failed
     }
 }

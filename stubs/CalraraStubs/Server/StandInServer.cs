@@ -1,5 +1,6 @@
 // Stand-in for the platform server that the library calls over HTTP: a minimal API on Kestrel
-// (bind it to 127.0.0.1 with --urls), in memory, seeded from standin-data.json. It checks the
+// (bind it to 127.0.0.1 with --urls), in memory, seeded from standin-data.json (and
+// standin-services.json, see ServiceData). It checks the
 // ClientId / ClientSecret headers against the seed's clients (401 otherwise) and knows the
 // current user from the user-token header.
 using Calrara.Fx.Http.Preconfigured.HttpRequestConfigurations;
@@ -24,12 +25,17 @@ public static class StandInServer
         builder.Services.AddSingleton<StandInAuthService>();
         builder.Services.AddSingleton<StandInUserTokenProvider>();
         builder.Services.AddSingleton<PlatformState>();
+        builder.Services.AddSingleton(_ => ServiceData.Load());
 
         var app = builder.Build();
         app.Use(AuthenticateAsync);
         TagRoutes.Map(app);
         EmailRoutes.Map(app);
         TranslationRoutes.Map(app);
+        AuditLogRoutes.Map(app);
+        EnterprisePropertyRoutes.Map(app);
+        QueueRoutes.Map(app);
+        TargetingPropertyRoutes.Map(app);
         return app;
     }
 
