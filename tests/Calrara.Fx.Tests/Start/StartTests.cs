@@ -75,6 +75,24 @@ namespace Calrara.Fx.Tests.Start
         }
 
         [Fact]
+        public async Task TheQueueBusKeepsEachMessagesProgress()
+        {
+            using var provider = await fixture.StartAsync();
+            var bus = provider.GetRequiredService<IQueueBus>();
+            var queue = new Queues.Queue<QueueMessage>("start-queue");
+
+            var early = await bus.EnqueueAsync(queue, new QueueMessage());
+            var otherExtension = await bus.EnqueueAsync(queue, new QueueMessage(), Guid.NewGuid());
+            bus.DequeueAsync(queue, m => m.Message == "fail" ? throw new InvalidOperationException() : Task.CompletedTask);
+            var failed = await bus.EnqueueAsync(queue, new QueueMessage { Message = "fail" });
+
+            Assert.Equal(QueueMessageStatus.Completed, (await bus.GetProgress(early)).Status);
+            Assert.Equal(QueueMessageStatus.Queued, (await bus.GetProgress(otherExtension)).Status);
+            Assert.Equal(QueueMessageStatus.Failed, (await bus.GetProgress(failed)).Status);
+            Assert.Null(await bus.GetProgress(Guid.NewGuid()));
+        }
+
+        [Fact]
         public async Task TagsAreEnsuredFoundAndRemoved()
         {
             using var provider = await fixture.StartAsync();
