@@ -5,7 +5,6 @@ using Calrara.Fx.Contexts;
 using Calrara.Fx.Http.Helpers;
 using Calrara.Fx.Http.Preconfigured.HttpClients;
 using Calrara.Fx.Http.Preconfigured.HttpClients.Calrara;
-using Calrara.Fx.HttpContract.ApiRequests;
 using Calrara.Fx.Models.Identities;
 using Calrara.Fx.Models.Identities.PropertyBag;
 using Calrara.Fx.Models.Properties.Definitions;
@@ -381,9 +380,9 @@ internal class IdentityService : IdentityServiceBase, IIdentityService
 
         public async Task<ApiResponse<bool>> CheckCurrentUserIsGroupOwnerAsync(string groupUid)
         {
-            // Only the group uid is sent. The user being checked is whoever the configured client
-            // authenticates as.
-            var httpResponse = await this.ConfiguredHttpClient
+            // Only the group uid is sent. The user being checked is the current user, whose
+            // credentials go with the request as in the other current-user calls.
+            var httpResponse = await this.ConfiguredHttpClient.RunAsCurrentUser(true)
                 .AddQueryParameters("groupUid", groupUid)
                 .GetAsync("api/identity/checkusermemberofgroups");
             return await httpResponse.ValidateAndGetApiResponseAsync<bool>(method: nameof(CheckCurrentUserIsGroupOwnerAsync));

@@ -1,4 +1,5 @@
 using Microsoft.Extensions.DependencyInjection;
+using Calrara.Fx.Identities;
 using Calrara.Fx.SystemEmail;
 using Calrara.Fx.Tags;
 using Calrara.Fx.Translation;
@@ -23,6 +24,9 @@ namespace Calrara.Fx.HostConfiguration.ConfiguredImplementations
                     services.AddScoped<ITagsService, TagsServiceOverHttp>();
                     services.AddScoped<ISystemEmailService, SystemEmailServiceOverHttp>();
                     services.AddScoped<ITranslatorTextService, TranslatorTextService>();
+                    services.AddScoped<IIdentityService, IdentityService>();
+                    services.AddScoped<UserIdentityPropertyBagService>();
+                    services.AddSingleton<IIdentityCacheHandler, IdentityCacheHandler>();
                 });
             });
         }

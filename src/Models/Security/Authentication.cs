@@ -58,11 +58,4 @@ namespace Calrara.Fx.Models.Security
     public class UserCredentialInfo
     {
     }
-
-    /// <summary>
-    /// How a user authenticates.
-    /// </summary>
-    public class UserAuthenticationInformation
-    {
-    }
 }

@@ -2,6 +2,7 @@
 // folder as its required implementations, with their settings from the "CalraraStubs" section.
 using Calrara.Fx.HostConfiguration;
 using Calrara.Fx.HostConfiguration.ConfiguredImplementations;
+using Calrara.Fx.Models.Identities.PropertyBag;
 using CalraraStubs.Server;
 using Microsoft.Extensions.Options;
 
@@ -12,6 +13,7 @@ public static class StandInHost
     public static Action<IFxDefaultRequiredImplementations> Default(IConfiguration configuration) => defaults =>
     {
         defaults.AddService(services => services.Configure<StandInSettings>(configuration.GetSection("CalraraStubs")));
+        defaults.AddService(services => services.AddSingleton(_ => InMemoryPropertyBagRepository<UserPropertyBagModel>.PerUser()));
         defaults.AddCalraraExtensionsImplementation<SettingsCalraraExtensions>().AddCalraraServicesImplementation<SettingsCalraraServices>();
     };
 

@@ -16,6 +16,9 @@ public class StandInSettings
 
     /// <summary>The seed file of users, groups, roles and bindings.</summary>
     public string DataFile { get; set; } = "standin-data.json";
+
+    /// <summary>The seed file of the identity directory: provider data, groups, dynamic groups, anonymous identities.</summary>
+    public string IdentitiesFile { get; set; } = "standin-identities.json";
 }
 
 public class StandInServiceDefinition : ICalraraServiceDefinition

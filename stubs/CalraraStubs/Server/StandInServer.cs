@@ -24,12 +24,14 @@ public static class StandInServer
         builder.Services.AddSingleton<StandInAuthService>();
         builder.Services.AddSingleton<StandInUserTokenProvider>();
         builder.Services.AddSingleton<PlatformState>();
+        builder.Services.AddSingleton(sp => StandInIdentities.Load(sp.GetRequiredService<IOptions<StandInSettings>>().Value.IdentitiesFile));
 
         var app = builder.Build();
         app.Use(AuthenticateAsync);
         TagRoutes.Map(app);
         EmailRoutes.Map(app);
         TranslationRoutes.Map(app);
+        IdentityRoutes.Map(app);
         return app;
     }
 

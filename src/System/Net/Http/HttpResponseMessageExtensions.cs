@@ -71,9 +71,9 @@ namespace System.Net.Http
             await response.ValidateAsApiResponseInternalAsync<ApiResponse>(methodName);
         }
 
-        public static async ValueTask<ApiResponse<T>> ValidateAndGetApiResponseAsync<T>(this HttpResponseMessage response, [CallerMemberName] string methodName = null)
+        public static async ValueTask<ApiResponse<T>> ValidateAndGetApiResponseAsync<T>(this HttpResponseMessage response, [CallerMemberName] string method = null)
         {
-            return await response.ValidateAsApiResponseInternalAsync<ApiResponse<T>>(methodName);
+            return await response.ValidateAsApiResponseInternalAsync<ApiResponse<T>>(method);
         }
 
         public static async ValueTask<ApiResponse> ValidateAndGetApiResponseAsync(this HttpResponseMessage response, [CallerMemberName] string methodName = null)
