@@ -1,6 +1,7 @@
 using Microsoft.Extensions.DependencyInjection;
 using Calrara.Fx.AuditLogs;
 using Calrara.Fx.EnterpriseProperties;
+using Calrara.Fx.Identities;
 using Calrara.Fx.SystemEmail;
 using Calrara.Fx.Tags;
 using Calrara.Fx.TargetingProperties;
@@ -29,6 +30,9 @@ namespace Calrara.Fx.HostConfiguration.ConfiguredImplementations
                     services.AddScoped<IAuditLogService, AuditLogServiceOverHttp>();
                     services.AddScoped<IEnterprisePropertyServiceWithoutCache, EnterprisePropertyServiceWithoutCache>();
                     services.AddScoped<ITargetingPropertyServiceWithoutCache, TargetingPropertyServiceWithoutCache>();
+                    services.AddScoped<IIdentityService, IdentityService>();
+                    services.AddScoped<UserIdentityPropertyBagService>();
+                    services.AddSingleton<IIdentityCacheHandler, IdentityCacheHandler>();
                 });
             });
         }

@@ -3,6 +3,7 @@
 using Calrara.Fx.HostConfiguration;
 using Calrara.Fx.HostConfiguration.ConfiguredImplementations;
 using Calrara.Fx.Models.AppSettings;
+using Calrara.Fx.Models.Identities.PropertyBag;
 using CalraraStubs.Server;
 using Microsoft.Extensions.Options;
 
@@ -13,6 +14,7 @@ public static class StandInHost
     public static Action<IFxDefaultRequiredImplementations> Default(IConfiguration configuration) => defaults =>
     {
         defaults.AddService(services => services.Configure<StandInSettings>(configuration.GetSection("CalraraStubs")));
+        defaults.AddService(services => services.AddSingleton(_ => InMemoryPropertyBagRepository<UserPropertyBagModel>.PerUser()));
         defaults.AddCalraraExtensionsImplementation<SettingsCalraraExtensions>().AddCalraraServicesImplementation<SettingsCalraraServices>();
     };
 

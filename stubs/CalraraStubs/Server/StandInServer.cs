@@ -27,6 +27,7 @@ public static class StandInServer
         builder.Services.AddSingleton<StandInUserTokenProvider>();
         builder.Services.AddSingleton<PlatformState>();
         builder.Services.AddSingleton(_ => ServiceData.Load());
+        builder.Services.AddSingleton(sp => StandInIdentities.Load(sp.GetRequiredService<IOptions<StandInSettings>>().Value.IdentitiesFile));
 
         var app = builder.Build();
         app.Use(AuthenticateAsync);
@@ -37,6 +38,7 @@ public static class StandInServer
         EnterprisePropertyRoutes.Map(app);
         QueueRoutes.Map(app);
         TargetingPropertyRoutes.Map(app);
+        IdentityRoutes.Map(app);
         return app;
     }
 
