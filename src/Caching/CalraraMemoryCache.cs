@@ -243,8 +243,16 @@ namespace Calrara.Fx.Caching
         {
             var entry = new StoredEntry(key, value, setState);
             var options = new MemoryCacheEntryOptions { AbsoluteExpirationRelativeToNow = absoluteExpiration, SlidingExpiration = slidingExpiration };
-            // EvictionReason has the values of the first CalraraCacheChangeReason members.
-            options.RegisterPostEvictionCallback((_, stored, reason, _) => ((StoredEntry)stored).Change([], (CalraraCacheChangeReason)reason));
+            // EvictionReason has the values of the first CalraraCacheChangeReason members. The memory
+            // cache reports evictions on another thread, after the call that caused them; a removal
+            // or replacement is reported by this class itself before that call returns.
+            options.RegisterPostEvictionCallback((_, stored, reason, _) =>
+            {
+                if (reason is not (EvictionReason.Removed or EvictionReason.Replaced))
+                {
+                    ((StoredEntry)stored).Change([], (CalraraCacheChangeReason)reason);
+                }
+            });
             entry.Register((_, _, chain) =>
             {
                 if (chain[^1].Reason != CalraraCacheChangeReason.Replaced)
