@@ -13,6 +13,7 @@ namespace Calrara.Fx.HostConfiguration
         private readonly DefaultConfiguration defaultConfiguration;
         private readonly AuthenticationConfiguration authenticationConfiguration;
         private readonly ServiceBusConfiguration serviceBusConfiguration;
+        private readonly AuthorizationConfiguration authorizationConfiguration;
         private readonly LocalizationConfiguration localizationConfiguration;
         private readonly BusinessServicesConfiguration businessServicesConfiguration;
         private readonly CachesConfiguration cachesConfiguration;
@@ -22,6 +23,7 @@ namespace Calrara.Fx.HostConfiguration
             defaultConfiguration = new DefaultConfiguration(config);
             authenticationConfiguration = new AuthenticationConfiguration(config);
             serviceBusConfiguration = new ServiceBusConfiguration(config);
+            authorizationConfiguration = new AuthorizationConfiguration(config);
             localizationConfiguration = new LocalizationConfiguration(config);
             businessServicesConfiguration = new BusinessServicesConfiguration(config);
             cachesConfiguration = new CachesConfiguration(config);
@@ -35,6 +37,7 @@ namespace Calrara.Fx.HostConfiguration
         {
             requiredImplementations(this);
             optionalImplementations?.Invoke(this);
+            AddFxAuthorization();
             AddFxLocalization();
             AddFxBusinessServices();
             AddFxCaches();
@@ -100,17 +103,21 @@ namespace Calrara.Fx.HostConfiguration
             return this;
         }
 
-        /// <summary>
-        /// Authorization's services are not in this build yet.
-        /// </summary>
         public ICalraraFxEmptyConfigurationOptions AddFxAuthorization(Action<IFxAuthorizationOptionalImplementations> optionalImplementations = null)
-            => throw new NotSupportedException("Authorization is not in this build yet.");
+        {
+            authorizationConfiguration.AddImplementations(optionalImplementations);
+            return this;
+        }
 
         /// <summary>
-        /// Authorization's services are not in this build yet.
+        /// The host's helpers are registered when the services are configured, before the defaults
+        /// of their slots.
         /// </summary>
         public ICalraraFxOptionalImplementations ConfigureFxAuthorization(Action<IFxAuthorizationOptionalImplementations> optionalImplementations)
-            => throw new NotSupportedException("Authorization is not in this build yet.");
+        {
+            authorizationConfiguration.AddImplementations(optionalImplementations);
+            return this;
+        }
 
         public ICalraraFxOptionalImplementations ConfigureFxLocalization(Action<IFxLocalizationOptionalImplementations> optionalImplementations)
         {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using FxModels = Calrara.Fx.Models.Security;
 using FxUtils = Calrara.Fx.Utilities;
-using FxConstants = Calrara.Fx.Models.Constants;
 using System.Threading.Tasks;
 using Calrara.Fx.Models.Shared;
 using Calrara.Fx.Models.Identities;

@@ -40,7 +40,7 @@ namespace Calrara.Fx.Security
         /// </summary>
         /// <param name="requiredRoles"></param>
         /// <returns></returns>
-        ValueTask<(IList<Guid> UnauthorizedRoleIds, Dictionary<Guid, RoleEvaluationResult> RoleResourceDict)> CheckAuthorizationToAddOrUpdateRolesAsync(params Guid[] requiredRoles);
+        ValueTask<(IList<Guid> AuthorizedRoleIds, Dictionary<Guid, RoleEvaluationResult> RoleResourceDict)> CheckAuthorizationToAddOrUpdateRolesAsync(params Guid[] requiredRoles);
 
         /// <summary>
         /// get permission bindings map to identity; regarding to caller given app instanceIds

@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using Calrara.Fx.Models.Identities;
 using Calrara.Fx.Models.Security;
-using Calrara.Fx.Exceptions;
 
 namespace Calrara.Fx.Security
 {

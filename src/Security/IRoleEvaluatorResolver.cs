@@ -1,6 +1,5 @@
 using Calrara.Fx.Models.Security;
 using Calrara.Fx.Security;
-using Calrara.Fx.Services;
 
 namespace Calrara.Fx.Security
 {

@@ -2,6 +2,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Calrara.Fx.AuditLogs;
 using Calrara.Fx.EnterpriseProperties;
 using Calrara.Fx.Identities;
+using Calrara.Fx.Security;
 using Calrara.Fx.SystemEmail;
 using Calrara.Fx.Tags;
 using Calrara.Fx.TargetingProperties;
@@ -33,6 +34,7 @@ namespace Calrara.Fx.HostConfiguration.ConfiguredImplementations
                     services.AddScoped<IIdentityService, IdentityService>();
                     services.AddScoped<UserIdentityPropertyBagService>();
                     services.AddSingleton<IIdentityCacheHandler, IdentityCacheHandler>();
+                    services.AddScoped<IAzureAdResources, AzureAdResources>();
                 });
             });
         }

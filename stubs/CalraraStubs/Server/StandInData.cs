@@ -20,6 +20,9 @@ public class StandInClient
 {
     public Guid ClientId { get; set; }
     public string ClientSecret { get; set; }
+
+    /// <summary>The extension the client runs as; its roles are those whose bindings the client changes.</summary>
+    public Guid? ExtensionId { get; set; }
 }
 
 public class StandInUser

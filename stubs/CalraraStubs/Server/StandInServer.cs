@@ -39,6 +39,7 @@ public static class StandInServer
         QueueRoutes.Map(app);
         TargetingPropertyRoutes.Map(app);
         IdentityRoutes.Map(app);
+        SecurityRoutes.Map(app);
         return app;
     }
 
