@@ -9,10 +9,19 @@ namespace Calrara.Fx.Models.Security
     /// </summary>
     public class CalraraRole
     {
+        /// <summary>
+        /// The role's id.
+        /// </summary>
         public Guid Id { get; set; }
 
+        /// <summary>
+        /// The role's name.
+        /// </summary>
         public string Name { get; set; }
 
+        /// <summary>
+        /// How the role's resource is found.
+        /// </summary>
         public CalraraRoleType RoleType { get; set; }
 
         /// <summary>
@@ -47,6 +56,9 @@ namespace Calrara.Fx.Models.Security
     /// </summary>
     public class CalraraRoleRule
     {
+        /// <summary>
+        /// The role whose holders hold the rule's role.
+        /// </summary>
         public Guid RoleId { get; set; }
     }
 
@@ -65,16 +77,34 @@ namespace Calrara.Fx.Models.Security
     /// </summary>
     public class RoleEvaluationResult
     {
+        /// <summary>
+        /// The evaluated role.
+        /// </summary>
         public Guid RoleId { get; set; }
 
+        /// <summary>
+        /// What the role applies to: "Global", "Tenant" or, for a custom role, its evaluator's resource in lower case.
+        /// </summary>
         public string Resource { get; set; }
 
+        /// <summary>
+        /// The app instance the resource belongs to, if any.
+        /// </summary>
         public Guid? AppInstanceId { get; set; }
 
+        /// <summary>
+        /// The evaluation of the parent role, if it has one.
+        /// </summary>
         public RoleEvaluationResult ParentRoleResult { get; set; }
 
+        /// <summary>
+        /// The evaluations of the roles of its rules, by role id.
+        /// </summary>
         public Dictionary<Guid, RoleEvaluationResult> SecurityRulesRoleResult { get; set; }
 
+        /// <summary>
+        /// The evaluations of its editable roles, by role id.
+        /// </summary>
         public Dictionary<Guid, RoleEvaluationResult> EditableRolesResult { get; set; }
     }
 
@@ -83,14 +113,29 @@ namespace Calrara.Fx.Models.Security
     /// </summary>
     public class PermissionBinding
     {
+        /// <summary>
+        /// The bound identity: a user, anonymous identity, group or dynamic group.
+        /// </summary>
         public Identity Identity { get; set; }
 
+        /// <summary>
+        /// The role the identity holds.
+        /// </summary>
         public Guid RoleId { get; set; }
 
+        /// <summary>
+        /// The resource the identity holds the role on.
+        /// </summary>
         public string Resource { get; set; }
 
+        /// <summary>
+        /// The app instance whose scope the binding is in; none for the scope of no app instance.
+        /// </summary>
         public Guid? AppInstanceId { get; set; }
 
+        /// <summary>
+        /// Whether the binding is the identity's own or inherited.
+        /// </summary>
         public PermissionBindingState State { get; set; }
     }
 
@@ -108,6 +153,9 @@ namespace Calrara.Fx.Models.Security
     /// </summary>
     public class PermissionBindingsQueryInput
     {
+        /// <summary>
+        /// The roles of the bindings.
+        /// </summary>
         public List<Guid> RoleIds { get; set; }
 
         /// <summary>
@@ -115,6 +163,9 @@ namespace Calrara.Fx.Models.Security
         /// </summary>
         public List<string> Resources { get; set; }
 
+        /// <summary>
+        /// The scopes of the bindings.
+        /// </summary>
         public PermissionBindingsQueryScope Scope { get; set; }
     }
 
@@ -123,8 +174,14 @@ namespace Calrara.Fx.Models.Security
     /// </summary>
     public class PermissionBindingsQueryScope
     {
+        /// <summary>
+        /// Whether the bindings of no app instance are read.
+        /// </summary>
         public bool IncludeNonAppInstanceScope { get; set; }
 
+        /// <summary>
+        /// The app instances whose bindings are read.
+        /// </summary>
         public List<Guid> AppInstanceIds { get; set; } = new();
     }
 
@@ -133,6 +190,9 @@ namespace Calrara.Fx.Models.Security
     /// </summary>
     public class PermissionBindingsChangeInfo
     {
+        /// <summary>
+        /// True when any binding changed.
+        /// </summary>
         public bool HasChanges { get; set; }
 
         /// <summary>
@@ -160,6 +220,7 @@ namespace Calrara.Fx.Models.Security
     /// <inheritdoc />
     public class PermissionBindingsUpdateInput : IPermissionBindingsUpdateInput
     {
+        /// <inheritdoc />
         public List<PermissionBinding> Bindings { get; set; } = new();
     }
 
@@ -168,24 +229,40 @@ namespace Calrara.Fx.Models.Security
     /// </summary>
     public interface IPermissionBindingStateUpdateInput
     {
+        /// <summary>
+        /// The identity whose bindings change.
+        /// </summary>
         Identity Identity { get; }
 
+        /// <summary>
+        /// The roles of the bindings.
+        /// </summary>
         List<Guid> RoleIds { get; }
 
+        /// <summary>
+        /// The app instance whose scope the bindings are in; none for the scope of no app instance.
+        /// </summary>
         Guid? AppInstanceId { get; }
 
+        /// <summary>
+        /// The new state.
+        /// </summary>
         PermissionBindingState State { get; }
     }
 
     /// <inheritdoc />
     public class PermissionBindingStateUpdateInput : IPermissionBindingStateUpdateInput
     {
+        /// <inheritdoc />
         public Identity Identity { get; set; }
 
+        /// <inheritdoc />
         public List<Guid> RoleIds { get; set; } = new();
 
+        /// <inheritdoc />
         public Guid? AppInstanceId { get; set; }
 
+        /// <inheritdoc />
         public PermissionBindingState State { get; set; }
     }
 
@@ -194,12 +271,24 @@ namespace Calrara.Fx.Models.Security
     /// </summary>
     public class PermissionInheritanceMappingInput
     {
+        /// <summary>
+        /// The identity whose bindings are inherited.
+        /// </summary>
         public Identity SourceIdentity { get; set; }
 
+        /// <summary>
+        /// The identity that inherits them.
+        /// </summary>
         public Identity TargetIdentity { get; set; }
 
+        /// <summary>
+        /// The roles of the bindings.
+        /// </summary>
         public List<Guid> RoleIds { get; set; } = new();
 
+        /// <summary>
+        /// The app instance whose scope the bindings are in; none for the scope of no app instance.
+        /// </summary>
         public Guid? AppInstanceId { get; set; }
     }
 
@@ -209,8 +298,14 @@ namespace Calrara.Fx.Models.Security
     /// </summary>
     public class RolePermissionSettingWithContextParam
     {
+        /// <summary>
+        /// The roles and their identities.
+        /// </summary>
         public List<RolePermissionSetting> PermissionSettings { get; set; } = new();
 
+        /// <summary>
+        /// The context params the roles are evaluated with, if any.
+        /// </summary>
         public PermissionContextParam PermissionContextParam { get; set; }
     }
 
@@ -219,8 +314,14 @@ namespace Calrara.Fx.Models.Security
     /// </summary>
     public class RolePermissionSetting
     {
+        /// <summary>
+        /// The role.
+        /// </summary>
         public Guid RoleId { get; set; }
 
+        /// <summary>
+        /// Every identity that is to hold the role; no other keeps it.
+        /// </summary>
         public List<Identity> Identities { get; set; } = new();
     }
 
@@ -229,6 +330,9 @@ namespace Calrara.Fx.Models.Security
     /// </summary>
     public class PermissionContextParam
     {
+        /// <summary>
+        /// The params; each value is used as its text.
+        /// </summary>
         public Dictionary<string, object> AdditionalProperties { get; set; } = new();
     }
 }
