@@ -103,6 +103,9 @@ namespace Calrara.Fx.HostConfiguration
             return this;
         }
 
+        /// <summary>
+        /// The authorization services, with the default helpers of the slots the host leaves.
+        /// </summary>
         public ICalraraFxEmptyConfigurationOptions AddFxAuthorization(Action<IFxAuthorizationOptionalImplementations> optionalImplementations = null)
         {
             authorizationConfiguration.AddImplementations(optionalImplementations);
