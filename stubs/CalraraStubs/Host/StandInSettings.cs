@@ -14,7 +14,7 @@ public class StandInSettings
     /// <summary>The passphrase user tokens are encrypted with; the server uses the same.</summary>
     public string TokenPassphrase { get; set; }
 
-    /// <summary>The seed file of users, groups, roles and bindings.</summary>
+    /// <summary>The seed file of clients and users.</summary>
     public string DataFile { get; set; } = "standin-data.json";
 
     /// <summary>The seed file of the identity directory: provider data, groups, dynamic groups, anonymous identities.</summary>

@@ -1,5 +1,5 @@
-// Stand-in for the platform's stored data: the seed file (standin-data.json) of clients, users,
-// groups, memberships, roles and bindings, kept in memory.
+// Stand-in for the platform's stored clients and users: the seed file (standin-data.json), kept
+// in memory.
 using Newtonsoft.Json;
 
 namespace CalraraStubs.Server;

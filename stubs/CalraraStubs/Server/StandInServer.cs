@@ -1,8 +1,8 @@
 // Stand-in for the platform server that the library calls over HTTP: a minimal API on Kestrel
-// (bind it to 127.0.0.1 with --urls), in memory, seeded from standin-data.json (and
-// standin-services.json, see ServiceData). It checks the
+// (bind it to 127.0.0.1 with --urls), in memory, seeded from standin-data.json,
+// standin-identities.json, standin-security.json and standin-services.json. It checks the
 // ClientId / ClientSecret headers against the seed's clients (401 otherwise) and knows the
-// current user from the user-token header.
+// current user from the user-token header (401 for a token it can't read).
 using Calrara.Fx.Http.Preconfigured.HttpRequestConfigurations;
 using Calrara.Fx.Models.Identities;
 using Calrara.Fx.Models.Security;
