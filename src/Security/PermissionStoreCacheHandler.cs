@@ -76,20 +76,24 @@ internal class PermissionStoreCacheHandler : IStartupOperation
     /// <summary>
     /// The groups of the related group identities that the user is a member of; null when not cached.
     /// </summary>
-    public IList<GroupIdentity> GetUserGroupMembership(UserIdentity user) => Cache.Get<IList<GroupIdentity>>(CacheHelper.CreateKey("GroupMembership", user.ToString()));
+    public IList<GroupIdentity> GetUserGroupMembership(UserIdentity user) => Cache.Get<IList<GroupIdentity>>(MembershipKey(user));
 
     public void SetUserGroupMembership(UserIdentity user, IList<GroupIdentity> groups, ICacheDependency relatedGroupIdentities)
-        => Cache.Set(CacheHelper.CreateKey("GroupMembership", user.ToString()), groups, relatedGroupIdentities);
+        => Cache.Set(MembershipKey(user), groups, relatedGroupIdentities);
 
     /// <summary>
     /// The dynamic group's rule set; null when not cached.
     /// </summary>
-    public DynamicGroupRuleSet GetDynamicGroup(DynamicGroupIdentity dynamicGroup) => Cache.Get<DynamicGroupRuleSet>(CacheHelper.CreateKey("DynamicGroup", dynamicGroup.ToString()));
+    public DynamicGroupRuleSet GetDynamicGroup(DynamicGroupIdentity dynamicGroup) => Cache.Get<DynamicGroupRuleSet>(DynamicGroupKey(dynamicGroup));
 
     public void SetDynamicGroup(DynamicGroupIdentity dynamicGroup, DynamicGroupRuleSet ruleSet)
-        => Cache.Set(CacheHelper.CreateKey("DynamicGroup", dynamicGroup.ToString()), ruleSet);
+        => Cache.Set(DynamicGroupKey(dynamicGroup), ruleSet);
 
     private string BindingsKey(Guid? appInstanceId) => CacheHelper.CreateKey("Bindings", appInstanceId?.ToString());
+
+    private string MembershipKey(UserIdentity user) => CacheHelper.CreateKey("GroupMembership", user.ToString());
+
+    private string DynamicGroupKey(DynamicGroupIdentity dynamicGroup) => CacheHelper.CreateKey("DynamicGroup", dynamicGroup.ToString());
 
     /// <summary>
     /// A forced refresh marks the key in the session, drops the related group identities, which a
