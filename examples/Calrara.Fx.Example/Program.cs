@@ -18,7 +18,7 @@ var provider = new ServiceCollection().DoCalraraServiceConfigurations().BuildSer
 await provider.GetRequiredService<IStartupSingletons>().InstantiateAllAsync(provider);
 
 using var scope = provider.CreateScope();
-scope.ServiceProvider.GetRequiredService<ICalraraUserTokenProvider>().Token = new CalraraToken { TokenKey = "ada-token-key" };
+await scope.ServiceProvider.GetRequiredService<IUserContextHandler>().ApplyUserCredentialAsync(new CalraraToken { TokenKey = "ada-token-key" });
 
 var tags = scope.ServiceProvider.GetRequiredService<ITagsService>();
 var ensured = await tags.EnsureAsync(new List<string> { "example-news", "example-events" });

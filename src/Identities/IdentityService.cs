@@ -186,6 +186,7 @@ internal class IdentityService : IdentityServiceBase, IIdentityService
     public async Task<ResolvedUserIdentity> SetCurrentUserUiLanguageAsync(LanguageTagPropertyValue uiLanguage)
     {
         var response = await this.IdentityServiceOverHttp.SetCurrentUserUiLanguageAsync(uiLanguage);
+        this.IdentityCacheHandler.InvalidateIdentityCache(response.Data.Identity);
         return response.Data;
     }
 
@@ -193,6 +194,7 @@ internal class IdentityService : IdentityServiceBase, IIdentityService
     public async Task<ResolvedUserIdentity> RemoveCurrentUserUiLanguageAsync()
     {
         var response = await this.IdentityServiceOverHttp.RemoveCurrentUserUiLanguageAsync();
+        this.IdentityCacheHandler.InvalidateIdentityCache(response.Data.Identity);
         return response.Data;
     }
 

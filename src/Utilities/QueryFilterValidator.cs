@@ -203,7 +203,7 @@ namespace Calrara.Fx.Utilities
         {
             var isValid = false;
 
-            var fieldValues = validator.FieldValues.ToArray();
+            var fieldValues = validator.FieldValues?.ToArray();
             var fieldOperator = validator.Operator;
             object fieldValue = null;
 

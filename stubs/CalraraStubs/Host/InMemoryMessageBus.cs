@@ -53,8 +53,9 @@ public class InMemoryMessageBus : IMessageBus
 }
 
 /// <summary>
-/// Hands out one in-memory bus per name, so every node of this process that opens the same
-/// name meets on it.
+/// Hands out one in-memory bus per name. StandInHost registers the factory (and the bus) by type,
+/// so each start gets its own: two starts of one process meet on a name only when they are handed
+/// the same factory instance.
 /// </summary>
 public class InMemoryMessageBusFactory : IMessageBusFactory
 {

@@ -122,7 +122,16 @@ public static class IdentityRoutes
         var all = identities.ToList();
         var definitions = all.SelectMany(i => i.Properties.Keys).Distinct()
             .Select(name => new EnterprisePropertyDefinition { InternalName = name, EnterprisePropertyDataTypeId = DataTypes.Text.Id, EnterprisePropertyDataType = DataTypes.Text }).ToList();
-        var found = all.Where(i => query.Filters == null || new QueryFilterValidator(query.Filters).Validate(i.Properties, definitions)).ToList();
+        List<IResolvedIdentity> found;
+        try
+        {
+            found = all.Where(i => query.Filters == null || new QueryFilterValidator(query.Filters).Validate(i.Properties, definitions)).ToList();
+        }
+        catch (Exception e)
+        {
+            // The validator's message for a property that no identity has, or values it can't read.
+            return Error(e.Message);
+        }
 
         IOrderedEnumerable<IResolvedIdentity> ordered = null;
         foreach (var order in query.OrderBy)

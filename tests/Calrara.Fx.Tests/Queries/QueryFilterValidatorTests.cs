@@ -98,6 +98,15 @@ namespace Calrara.Fx.Tests.Queries
             Assert.False(Validate(Owner(Identity.Parse(Group))));
         }
 
+        [Fact]
+        public void ATermWithoutValuesComparesWithTheDefault()
+        {
+            QueryFilter NoValues(string name) => new() { PropertyName = name, Operator = FilterOperator.Equals, PropertyValues = null };
+
+            Assert.True(Validate(NoValues("Empty")));
+            Assert.False(Validate(NoValues("Title")));
+        }
+
         [Theory]
         [InlineData("Nope", FilterOperator.Equals, "x")]
         [InlineData("Title", GreaterThan, "x")]

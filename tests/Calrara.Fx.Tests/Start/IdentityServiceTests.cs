@@ -143,6 +143,20 @@ namespace Calrara.Fx.Tests.Start
         }
 
         [Fact]
+        public async Task AUiLanguageChangeIsSeenByTheNextResolve()
+        {
+            var identities = await StartAsync("cy-token-key");
+
+            await identities.ResolveUserIdentityAsync(Cy);
+            await identities.SetCurrentUserUiLanguageAsync(new LanguageTagPropertyValue { Value = LanguageTag.fi });
+            var set = await identities.ResolveUserIdentityAsync(Cy);
+            await identities.RemoveCurrentUserUiLanguageAsync();
+
+            Assert.Equal("fi", set.Properties.GetText("UiLanguage"));
+            Assert.Null((await identities.ResolveUserIdentityAsync(Cy)).Properties.GetText("UiLanguage"));
+        }
+
+        [Fact]
         public async Task TheCurrentUsersUiLanguageIsSetAndRemoved()
         {
             var identities = await StartAsync("bo-token-key");
