@@ -386,7 +386,7 @@ internal class IdentityService : IdentityServiceBase, IIdentityService
             // credentials go with the request as in the other current-user calls.
             var httpResponse = await this.ConfiguredHttpClient.RunAsCurrentUser(true)
                 .AddQueryParameters("groupUid", groupUid)
-                .GetAsync("api/identity/checkusermemberofgroups");
+                .GetAsync("api/identity/checkcurrentuserisgroupowner");
             return await httpResponse.ValidateAndGetApiResponseAsync<bool>(method: nameof(CheckCurrentUserIsGroupOwnerAsync));
         }
     }

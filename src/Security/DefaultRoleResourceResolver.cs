@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Immutable;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Calrara.Fx.Models.Security;
 using Calrara.Fx.Utilities;
@@ -27,6 +29,10 @@ namespace Calrara.Fx.Security
             _roleEvaluatorResolver = roleEvaluatorResolver;
         }
         private IRoleEvaluatorResolver _roleEvaluatorResolver;
+        /// <summary>
+        /// The roles being resolved on the current walk, from the outer call down to this one.
+        /// </summary>
+        private readonly AsyncLocal<ImmutableHashSet<Guid>> _rolesOnPath = new();
 
         /// <summary>
         /// Default implementation of <see cref="IRoleResourceResolver"/>. 
@@ -38,6 +44,12 @@ namespace Calrara.Fx.Security
         public async ValueTask<RoleEvaluationResult?> GetResourceInfoAsync(CalraraRole role, Dictionary<Guid, CalraraRole> apiRolesDictionary, Dictionary<string, string> context = null)
         {
             RoleEvaluationResult? result = null;
+            // A role met again below itself (A to B to A, through parents, rules or editable
+            // roles) closes a cycle and resolves to nothing there.
+            var path = _rolesOnPath.Value ?? ImmutableHashSet<Guid>.Empty;
+            if (path.Contains(role.Id))
+                return null;
+            _rolesOnPath.Value = path.Add(role.Id);
 
             try
             {
@@ -63,9 +75,8 @@ namespace Calrara.Fx.Security
                 // subtree.
                 if (result != null)
                 {
-                    // This recurses through GetResourceInfoAsync. A role pointing to itself as
-                    // parent is skipped below, but a longer cycle such as A to B to A is not
-                    // detected.
+                    // This recurses through GetResourceInfoAsync, which ends a cycle such as A
+                    // to B to A at its second A.
                     result.ParentRoleResult = await GetParentRoleResourceAsync(role, apiRolesDictionary, context);
                     if (result.ParentRoleResult != null)
                     {

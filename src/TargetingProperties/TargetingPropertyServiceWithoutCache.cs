@@ -201,11 +201,9 @@ internal class TargetingPropertyServiceWithoutCache : ITargetingPropertyServiceW
       HttpResponseMessage message = await CalraraHttpClient.AddQueryParameters("id", id.ToString())
         .PostAsync("api/targetingproperties/restore");
       await message.ValidateAsync(nameof(RestorePropertyAsync));
-      // Reads the interface type directly, unlike the other calls, which read the concrete generic
-      // type and then cast.
-      var result = await message.Content.ReadAsJsonAsync<ApiResponse<ITargetingProperty>>();
+      var result = await message.Content.ReadAsJsonAsync<ApiResponse<TargetingProperty<TargetingPropertyData>>>();
       result.EnsureSuccessCode();
-      return result;
+      return ApiUtils.CreateSuccessResponse<ITargetingProperty>(result.Data);
     }
   }
 }

@@ -28,14 +28,14 @@ namespace Calrara.Fx.Utilities
         private static List<Language> AllLanguages = null;
         public static List<Language> GetAllTenantLanguages()
         {
-            // The cache is filled without a lock, so two first callers may each build it. Every
-            // later caller gets the same list instance, and any change made to it changes the
-            // cache.
+            // The cache is filled without a lock, so two first callers may each build it; each
+            // publishes only a complete list. Every later caller gets the same list instance, and
+            // any change made to it changes the cache.
             if (AllLanguages == null)
             {
                 // DisplayName is title-cased with the UI culture of whichever call fills the cache
                 // first, and that text is kept for all later callers.
-                AllLanguages = CultureInfo.GetCultures(CultureTypes.SpecificCultures).
+                var languages = CultureInfo.GetCultures(CultureTypes.SpecificCultures).
                         Where(c => !ExcludeLcids.Contains(c.LCID)).
                         Where(c => c.Name.AsLanguageTag().IsNotNull()).
                         OrderBy(c => c.NativeName).
@@ -45,12 +45,12 @@ namespace Calrara.Fx.Utilities
                 // by native name.
                 foreach(var cultureInfo in Constants.MissingCultureInfo.List)
                 {
-                    if(AllLanguages.FirstOrDefault(language => language.LCID == cultureInfo.LCID)== null)
+                    if(languages.FirstOrDefault(language => language.LCID == cultureInfo.LCID)== null)
                     {
-                        AllLanguages.Add(new Language() { LCID = cultureInfo.LCID, Name = cultureInfo.Name.AsLanguageTag().Value, DisplayName = CultureInfo.CurrentUICulture.TextInfo.ToTitleCase(cultureInfo.NativeName) });
+                        languages.Add(new Language() { LCID = cultureInfo.LCID, Name = cultureInfo.Name.AsLanguageTag().Value, DisplayName = CultureInfo.CurrentUICulture.TextInfo.ToTitleCase(cultureInfo.NativeName) });
                     }
                 }
-
+                AllLanguages = languages;
             }
             return AllLanguages;
         }

@@ -165,6 +165,7 @@ public static class SecurityUtils
             hmac = new HMACSHA256(Encoding.UTF8.GetBytes(_securityKey));
         }
         string tokenKey = Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(guidStr)));
+        hmac.Dispose();
         tokenKey = tokenKey.Replace("+", string.Empty).Replace("=", string.Empty).Replace("/", string.Empty);
 
         if (charLength != null)

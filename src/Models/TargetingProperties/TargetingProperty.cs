@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Generic;
 using Calrara.Fx.Models.Queries;
-using Newtonsoft.Json;
 
 namespace Calrara.Fx.Models.TargetingProperties
 {
     /// <summary>
-    /// A targeting property: values that users get from their own properties. Read from JSON as
-    /// <see cref="TargetingProperty{T}"/> of <see cref="TargetingPropertyData"/>, the one kind the
-    /// platform sends.
+    /// A targeting property: values that users get from their own properties.
     /// </summary>
-    [JsonConverter(typeof(TargetingPropertyJsonConverter))]
     public interface ITargetingProperty
     {
         /// <summary>
@@ -61,29 +57,5 @@ namespace Calrara.Fx.Models.TargetingProperties
         /// user must match to get this value.
         /// </summary>
         public QueryFilter Filter { get; set; }
-    }
-
-    /// <summary>
-    /// Reads a targeting property into a new <see cref="TargetingProperty{T}"/> of
-    /// <see cref="TargetingPropertyData"/> when an interface is asked for, else into the asked type;
-    /// writes as the default does.
-    /// </summary>
-    public class TargetingPropertyJsonConverter : JsonConverter
-    {
-        public override bool CanWrite => false;
-
-        public override bool CanConvert(Type objectType) => typeof(ITargetingProperty).IsAssignableFrom(objectType);
-
-        public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
-        {
-            if (reader.TokenType == JsonToken.Null)
-                return null;
-
-            var property = existingValue ?? Activator.CreateInstance(objectType.IsInterface ? typeof(TargetingProperty<TargetingPropertyData>) : objectType);
-            serializer.Populate(reader, property);
-            return property;
-        }
-
-        public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) => throw new NotSupportedException();
     }
 }

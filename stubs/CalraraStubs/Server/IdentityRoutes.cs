@@ -33,8 +33,8 @@ public static class IdentityRoutes
             return StandInServer.Ok(groups.Distinct().ToDictionary(g => g, memberOf.Contains));
         });
 
-        // The owner check (a GET on the membership route): does the current user own the group.
-        app.MapGet(Route + "checkusermemberofgroups", (string groupUid, HttpContext context) =>
+        // The owner check: does the current user own the group.
+        app.MapGet(Route + "checkcurrentuserisgroupowner", (string groupUid, HttpContext context) =>
             StandInServer.Ok(directory.Group(Identity.Parse(groupUid))?.Owners.Contains(StandInServer.CurrentUser(context)?.Id ?? Guid.Empty) == true));
 
         app.MapGet(Route + "getuserdynamicgroups", (string userIdentityUid) =>

@@ -224,6 +224,15 @@ namespace Calrara.Fx.Tests.Start
             Assert.Equal(Editors, Assert.Single((await resolver.GetResourceInfoAsync(roles[Readers], roles)).SecurityRulesRoleResult).Key);
             Assert.Equal("app/" + AppA, (await resolver.GetResourceInfoAsync(roles[AppEditors], roles)).Resource);
             Assert.Equal(("app/" + AppB, AppB), (inB.Resource, inB.AppInstanceId));
+
+            // Two roles naming each other as parent, rule and editable role end at the second visit.
+            var a = new CalraraRole { Id = Guid.NewGuid(), RoleType = CalraraRoleType.Tenant };
+            var b = new CalraraRole { Id = Guid.NewGuid(), RoleType = CalraraRoleType.Tenant, ParentRole = a.Id, Rules = { new() { RoleId = a.Id } }, EditableRoles = { a.Id } };
+            (a.ParentRole, a.Rules, a.EditableRoles) = (b.Id, new() { new() { RoleId = b.Id } }, new() { b.Id });
+            var fromA = await resolver.GetResourceInfoAsync(a, new[] { a, b }.ToDictionary(r => r.Id));
+            Assert.Null(fromA.ParentRoleResult.ParentRoleResult);
+            Assert.Empty(fromA.SecurityRulesRoleResult[b.Id].SecurityRulesRoleResult);
+            Assert.Empty(fromA.EditableRolesResult[b.Id].EditableRolesResult);
             Assert.IsType<AppResourceEvaluator>(evaluators.GetEvaluator<IRoleResourceEvaluator>(typeof(AppResourceEvaluator).FullName));
             Assert.Null(evaluators.TryGetEvaluator<IRoleResourceEvaluator>(roles[Scripted].ResourceEvaluatorType));
             Assert.Equal(new[] { "https://graph.microsoft.com" }, scope.GetRequiredService<IAzureAdResources>().GetPrimaryResources());
