@@ -82,7 +82,7 @@ namespace Calrara.Fx.Security
         {
             // Keys are lower-cased so caller context and parameter names match regardless of
             // casing. Two caller keys differing only by case make ToDictionary throw.
-            var paramContext = context.ToDictionary(c => c.Key.ToLower(), c => c.Value); ;
+            var paramContext = context.ToDictionary(c => c.Key.ToLower(), c => c.Value);
             // Parameter names from GetParamInfo are lower-cased the same way so the lookup below
             // compares like with like.
             var paramNames = GetParamInfo().Select(p => p.Key.ToLower()).ToList();

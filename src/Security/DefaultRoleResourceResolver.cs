@@ -83,7 +83,7 @@ namespace Calrara.Fx.Security
                         // Indexing throws KeyNotFoundException when the parent result's role is
                         // not in the dictionary; the catch below then returns the partly filled
                         // result.
-                        var parentTest = apiRolesDictionary[result.ParentRoleResult.RoleId];
+                        _ = apiRolesDictionary[result.ParentRoleResult.RoleId];
                     }
                     // Rules and editable roles are resolved after the parent, each with its own
                     // recursive walk, so a role reachable by several paths is evaluated once per

@@ -47,8 +47,7 @@ namespace Calrara.Fx.Security
         public async ValueTask<IList<CalraraRole>> GetRolesByIdsAsync(params Guid[] roleIds)
         {
             // Ids with no matching role are skipped. An empty id array gives an empty list.
-            var result = (await GetAllRolesAsync()).Where(r => roleIds.Contains(r.Id)).ToList();
-            return result;
+            return (await GetAllRolesAsync()).Where(r => roleIds.Contains(r.Id)).ToList();
         }
 
         public ValueTask<ICacheDependencyResult<IList<CalraraRole>>> GetAllRolesCacheAsync()
@@ -84,8 +83,7 @@ namespace Calrara.Fx.Security
             var identityMemberOfGroups = await GetIdentityMemberOfGroupsAsync(identity, allRelatedGroupIdentitiesCache);
 
             // get all bindings where given Identity is a member
-            var result = allBindings.Where(x => identityMemberOfGroups.Contains(x.Identity) && (relatedRoleIds == null || relatedRoleIds.Contains(x.RoleId))).ToList();
-            return result;
+            return allBindings.Where(x => identityMemberOfGroups.Contains(x.Identity) && (relatedRoleIds == null || relatedRoleIds.Contains(x.RoleId))).ToList();
         }
 
         public async ValueTask<IList<PermissionBinding>> GetIdentityDynamicGroupBindingsAsync(Identity identity, IEnumerable<Guid> appInstanceIds = null, List<Guid> relatedRoleIds = null)
@@ -107,8 +105,7 @@ namespace Calrara.Fx.Security
             var identityMemberOfDynamicGroups = await GetIdentityMemberOfDynamicGroupsAsync(identity, dynamicGroupIdentities);
 
             // get all bindings where given Identity is a member
-            var result = dynamicGroupBindings.Where(x => identityMemberOfDynamicGroups.Contains(x.Identity) && (relatedRoleIds?.Contains(x.RoleId) ?? true)).ToList();
-            return result;
+            return dynamicGroupBindings.Where(x => identityMemberOfDynamicGroups.Contains(x.Identity) && (relatedRoleIds?.Contains(x.RoleId) ?? true)).ToList();
         }
 
         public ValueTask<IList<PermissionBinding>> GetOverridenRulesBindingsAsync(IEnumerable<Guid> appInstanceIds = null, List<Guid> relatedRoleIds = null)
@@ -379,27 +376,27 @@ namespace Calrara.Fx.Security
         /// Evaluates each dynamic group's rule set with evaluateFunc. Cached rule sets are used
         /// first, and the rest are fetched from IdentityService in a single call.
         /// </summary>
-        private async ValueTask<HashSet<DynamicGroupIdentity>> GetIdentityMemberOfDynamicGroupsInternalAsync(List<DynamicGroupIdentity> dynamicGroupIdentities, Func<Calrara.Fx.Models.Identities.DynamicGroupRuleSet, bool> evaluateFunc)
+        private async ValueTask<HashSet<DynamicGroupIdentity>> GetIdentityMemberOfDynamicGroupsInternalAsync(List<DynamicGroupIdentity> dynamicGroupIdentities, Func<DynamicGroupRuleSet, bool> evaluateFunc)
         {
             HashSet<DynamicGroupIdentity> result = new HashSet<DynamicGroupIdentity>();
             List<DynamicGroupIdentity> missingCacheDynamicGroupIdentities = new List<DynamicGroupIdentity>();
 
             // Read from cache
-            foreach (var dynamicGroupId in dynamicGroupIdentities)
+            foreach (var dynamicGroupIdentity in dynamicGroupIdentities)
             {
-                var dynamicGroupRuleSet = CacheHandler.GetDynamicGroup(dynamicGroupId);
+                var dynamicGroupRuleSet = CacheHandler.GetDynamicGroup(dynamicGroupIdentity);
                 if (dynamicGroupRuleSet != null)
                 {
                     // If Identity not member of group, then do not add.
                     // Note that resolving does not change during request and cache can be set to false for both added or not added.
                     if (evaluateFunc(dynamicGroupRuleSet))
                     {
-                        result.Add(dynamicGroupId);
+                        result.Add(dynamicGroupIdentity);
                     }
                 }
                 else
                 {
-                    missingCacheDynamicGroupIdentities.Add(dynamicGroupId);
+                    missingCacheDynamicGroupIdentities.Add(dynamicGroupIdentity);
                 }
             }
 
@@ -407,7 +404,7 @@ namespace Calrara.Fx.Security
             if (missingCacheDynamicGroupIdentities.Count > 0)
             {
                 var ruleSetDict = await IdentityService.GetDynamicGroupWithRuleSetAsync(missingCacheDynamicGroupIdentities.ToArray());
-                foreach (var (dynamicGroupId, dynamicGroupRuleSet) in ruleSetDict)
+                foreach (var (dynamicGroupIdentity, dynamicGroupRuleSet) in ruleSetDict)
                 {
                     // If Identity not member of group, then do not add.
                     // Note that resolving does not change during request and cache can be set to false for both added or not added.
@@ -415,13 +412,13 @@ namespace Calrara.Fx.Security
                     {
                         if (evaluateFunc(dynamicGroupRuleSet))
                         {
-                            result.Add(dynamicGroupId);
+                            result.Add(dynamicGroupIdentity);
                         }
                     }
                     // The rule set is cached whether or not the identity matched, because it
                     // describes the group, not the identity. A null rule set is stored too, and
                     // such a group never matches.
-                    CacheHandler.SetDynamicGroup(dynamicGroupId, dynamicGroupRuleSet);
+                    CacheHandler.SetDynamicGroup(dynamicGroupIdentity, dynamicGroupRuleSet);
                 }
             }
 

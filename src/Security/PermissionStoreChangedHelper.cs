@@ -20,7 +20,7 @@ internal class PermissionStoreChangedHelper : IPermissionStoreChangedHelperOverH
     /// </summary>
     /// <param name="updateInput"></param>
     /// <returns></returns>
-    public async ValueTask<PermissionBindingsChangeInfo> AddOrUpdatePermissionsAsync(Models.Security.IPermissionBindingsUpdateInput updateInput)
+    public async ValueTask<PermissionBindingsChangeInfo> AddOrUpdatePermissionsAsync(IPermissionBindingsUpdateInput updateInput)
     {
         // Only the Data part of the response is returned. Any error is expected to surface from
         // ValidateAndGetApiResponseAsync before this line.
@@ -31,7 +31,7 @@ internal class PermissionStoreChangedHelper : IPermissionStoreChangedHelperOverH
     /// </summary>
     /// <param name="updateInput"></param>
     /// <returns></returns>
-    public async ValueTask<PermissionBindingsChangeInfo> UpdatePermissionStateAsync(Models.Security.IPermissionBindingStateUpdateInput updateInput)
+    public async ValueTask<PermissionBindingsChangeInfo> UpdatePermissionStateAsync(IPermissionBindingStateUpdateInput updateInput)
     {
         return (await PermissionStoreChangedHelperHttpClient.UpdatePermissionState(updateInput)).Data;
     }
@@ -40,7 +40,7 @@ internal class PermissionStoreChangedHelper : IPermissionStoreChangedHelperOverH
     /// </summary>
     /// <param name="mappingInput"></param>
     /// <returns></returns>
-    public async ValueTask<PermissionBindingsChangeInfo> MapPermissionInheritanceAsync(Models.Security.PermissionInheritanceMappingInput mappingInput)
+    public async ValueTask<PermissionBindingsChangeInfo> MapPermissionInheritanceAsync(PermissionInheritanceMappingInput mappingInput)
     {
         return (await PermissionStoreChangedHelperHttpClient.MapPermissionInheritance(mappingInput)).Data;
     }
@@ -49,7 +49,7 @@ internal class PermissionStoreChangedHelper : IPermissionStoreChangedHelperOverH
     /// </summary>
     /// <param name="mappingInput"></param>
     /// <returns></returns>
-    public async ValueTask<PermissionBindingsChangeInfo> UnmapPermissionInheritanceAsync(Models.Security.PermissionInheritanceMappingInput mappingInput)
+    public async ValueTask<PermissionBindingsChangeInfo> UnmapPermissionInheritanceAsync(PermissionInheritanceMappingInput mappingInput)
     {
         return (await PermissionStoreChangedHelperHttpClient.UnmapPermissionInheritance(mappingInput)).Data;
     }
@@ -78,36 +78,36 @@ internal class PermissionStoreChangedHelper : IPermissionStoreChangedHelperOverH
         /// <summary>
         /// The method name is passed to validation so that failure messages show which call failed.
         /// </summary>
-        public async ValueTask<ApiResponse<PermissionBindingsChangeInfo>> AddOrUpdatePermissions(Models.Security.IPermissionBindingsUpdateInput updateInput)
+        public async ValueTask<ApiResponse<PermissionBindingsChangeInfo>> AddOrUpdatePermissions(IPermissionBindingsUpdateInput updateInput)
         {
             // The generic argument fixes how the body is serialized. It is written using the
             // interface type rather than the runtime type of the input.
-            return await (await ConfiguredHttpClient.PostAsJsonAsync<Models.Security.IPermissionBindingsUpdateInput>("api/security/permissions", updateInput)).ValidateAndGetApiResponseAsync<PermissionBindingsChangeInfo>(nameof(AddOrUpdatePermissions));
+            return await (await ConfiguredHttpClient.PostAsJsonAsync<IPermissionBindingsUpdateInput>(HttpContract.SecurityService.Routes.AddOrUpdatePermissions, updateInput)).ValidateAndGetApiResponseAsync<PermissionBindingsChangeInfo>(nameof(AddOrUpdatePermissions));
         }
 
         public async ValueTask<ApiResponse<PermissionBindingsChangeInfo>> AddOrUpdatePermissionsByCurrentIdentity(RolePermissionSettingWithContextParam permissionSettingsWithContext)
         {
             // This is the only call made as the current user. The server therefore applies the
             // caller's own rights, while the other calls use the client's configured identity.
-            return await (await ConfiguredHttpClient.RunAsCurrentUser(true).PostAsJsonAsync<RolePermissionSettingWithContextParam>("api/security/roles/permissionsettings", permissionSettingsWithContext)).ValidateAndGetApiResponseAsync<PermissionBindingsChangeInfo>(nameof(AddOrUpdatePermissionsByCurrentIdentity));
+            return await (await ConfiguredHttpClient.RunAsCurrentUser(true).PostAsJsonAsync<RolePermissionSettingWithContextParam>(HttpContract.SecurityService.Routes.AddOrUpdatePermissionsByCurrentIdentity, permissionSettingsWithContext)).ValidateAndGetApiResponseAsync<PermissionBindingsChangeInfo>(nameof(AddOrUpdatePermissionsByCurrentIdentity));
 
         }
-        public async ValueTask<ApiResponse<PermissionBindingsChangeInfo>> UpdatePermissionState(Models.Security.IPermissionBindingStateUpdateInput updateInput)
+        public async ValueTask<ApiResponse<PermissionBindingsChangeInfo>> UpdatePermissionState(IPermissionBindingStateUpdateInput updateInput)
         {
             // Only the binding state changes here; the bindings themselves are not added or
             // replaced.
-            return await (await ConfiguredHttpClient.PostAsJsonAsync<Models.Security.IPermissionBindingStateUpdateInput>("api/security/permissionstate", updateInput)).ValidateAndGetApiResponseAsync<PermissionBindingsChangeInfo>(nameof(UpdatePermissionState));
+            return await (await ConfiguredHttpClient.PostAsJsonAsync<IPermissionBindingStateUpdateInput>(HttpContract.SecurityService.Routes.UpdatePermissionState, updateInput)).ValidateAndGetApiResponseAsync<PermissionBindingsChangeInfo>(nameof(UpdatePermissionState));
         }
 
-        public async ValueTask<ApiResponse<PermissionBindingsChangeInfo>> MapPermissionInheritance(Models.Security.PermissionInheritanceMappingInput mappingInput)
+        public async ValueTask<ApiResponse<PermissionBindingsChangeInfo>> MapPermissionInheritance(PermissionInheritanceMappingInput mappingInput)
         {
             // Mapping and unmapping take the same input type and differ only by endpoint, so
             // sending a request to the wrong path applies the opposite operation.
-            return await (await ConfiguredHttpClient.PostAsJsonAsync<Models.Security.PermissionInheritanceMappingInput>("api/security/permissions/mapinheritance", mappingInput)).ValidateAndGetApiResponseAsync<PermissionBindingsChangeInfo>(nameof(MapPermissionInheritance));
+            return await (await ConfiguredHttpClient.PostAsJsonAsync<PermissionInheritanceMappingInput>(HttpContract.SecurityService.Routes.MapPermissionInheritance, mappingInput)).ValidateAndGetApiResponseAsync<PermissionBindingsChangeInfo>(nameof(MapPermissionInheritance));
         }
-        public async ValueTask<ApiResponse<PermissionBindingsChangeInfo>> UnmapPermissionInheritance(Models.Security.PermissionInheritanceMappingInput mappingInput)
+        public async ValueTask<ApiResponse<PermissionBindingsChangeInfo>> UnmapPermissionInheritance(PermissionInheritanceMappingInput mappingInput)
         {
-            return await (await ConfiguredHttpClient.PostAsJsonAsync<Models.Security.PermissionInheritanceMappingInput>("api/security/permissions/unmapinheritance", mappingInput)).ValidateAndGetApiResponseAsync<PermissionBindingsChangeInfo>(nameof(UnmapPermissionInheritance));
+            return await (await ConfiguredHttpClient.PostAsJsonAsync<PermissionInheritanceMappingInput>(HttpContract.SecurityService.Routes.UnmapPermissionInheritance, mappingInput)).ValidateAndGetApiResponseAsync<PermissionBindingsChangeInfo>(nameof(UnmapPermissionInheritance));
         }
     }
 }

@@ -14,7 +14,7 @@ public abstract class PermissionStoreChangedHelperForCurrentIdentityBase
     /// <param name="permissionSettingsWithContext"></param>
     /// <param name="roleResources"></param>
     /// <returns></returns>
-    protected abstract ValueTask<PermissionBindingsChangeInfo> AddOrUpdatePermissionsInternalAsync(Models.Security.RolePermissionSettingWithContextParam permissionSettingsWithContext, Dictionary<Guid, RoleEvaluationResult> roleResources);
+    protected abstract ValueTask<PermissionBindingsChangeInfo> AddOrUpdatePermissionsInternalAsync(RolePermissionSettingWithContextParam permissionSettingsWithContext, Dictionary<Guid, RoleEvaluationResult> roleResources);
     /// <summary>
     /// Authorization Service
     /// </summary>
@@ -168,10 +168,10 @@ internal class PermissionStoreChangedHelperForCurrentIdentity : PermissionStoreC
     /// </summary>
     /// <param name="authorizationService"></param>
     /// <param name="dynamicScopedContextProvider"></param>
-    /// <param name="storedChangeHelper"></param>
-    public PermissionStoreChangedHelperForCurrentIdentity(ICalraraAuthorizationService authorizationService, IDynamicScopedContextProvider dynamicScopedContextProvider, IPermissionStoreChangedHelperOverHttp storedChangeHelper) : base(authorizationService, dynamicScopedContextProvider)
+    /// <param name="storeChangedHelper"></param>
+    public PermissionStoreChangedHelperForCurrentIdentity(ICalraraAuthorizationService authorizationService, IDynamicScopedContextProvider dynamicScopedContextProvider, IPermissionStoreChangedHelperOverHttp storeChangedHelper) : base(authorizationService, dynamicScopedContextProvider)
     {
-        StoreChangedHelper = storedChangeHelper;
+        StoreChangedHelper = storeChangedHelper;
     }
     /// <summary>
     /// update permissions for current identity

@@ -38,19 +38,19 @@ internal class PermissionStoreHelper : IPermissionStoreHelper
         public async ValueTask<ApiResponse<IList<CalraraRole>>> GetAllRoles()
         {
             // A failed response is rejected in ValidateAndGetApiResponseAsync before Data is read.
-            return await (await ConfiguredHttpClient.GetAsync("api/security/roles")).ValidateAndGetApiResponseAsync<IList<CalraraRole>>(nameof(GetAllRoles));
+            return await (await ConfiguredHttpClient.GetAsync(HttpContract.SecurityService.Routes.GetAllRoles)).ValidateAndGetApiResponseAsync<IList<CalraraRole>>(nameof(GetAllRoles));
         }
 
         public async ValueTask<ApiResponse<IList<PermissionBinding>>> GetPermissionBindings(PermissionBindingsQueryInput queryInput)
         {
-            return await (await ConfiguredHttpClient.PostAsJsonAsync<PermissionBindingsQueryInput>("api/security/query/bindings", queryInput)).ValidateAndGetApiResponseAsync<IList<PermissionBinding>>(nameof(GetPermissionBindings));
+            return await (await ConfiguredHttpClient.PostAsJsonAsync<PermissionBindingsQueryInput>(HttpContract.SecurityService.Routes.GetPermissionBindings, queryInput)).ValidateAndGetApiResponseAsync<IList<PermissionBinding>>(nameof(GetPermissionBindings));
         }
 
         public async ValueTask<ApiResponse<IList<GroupIdentity>>> GetAllRelatedGroupIdentities()
         {
             // The group identities returned are the ones the server links to permissions; this
             // client does not filter them.
-            return await (await ConfiguredHttpClient.GetAsync("api/security/permissions/groupidentities")).ValidateAndGetApiResponseAsync<IList<GroupIdentity>>(nameof(GetAllRelatedGroupIdentities));
+            return await (await ConfiguredHttpClient.GetAsync(HttpContract.SecurityService.Routes.GetAllRelatedGroupIdentities)).ValidateAndGetApiResponseAsync<IList<GroupIdentity>>(nameof(GetAllRelatedGroupIdentities));
         }
     }
 }
