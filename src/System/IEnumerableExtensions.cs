@@ -9,15 +9,15 @@ namespace System
         /// <summary>
         /// True for an empty sequence; throws on a null source, like Any does.
         /// </summary>
-        public static bool None<TSource>(this System.Collections.Generic.IEnumerable<TSource> source)
+        public static bool None<TSource>(this IEnumerable<TSource> source)
         {
             return !source.Any();
         }
 
-        public static bool None<TSource>(this System.Collections.Generic.IEnumerable<TSource> source, Func<TSource, bool> predicate)
+        public static bool None<TSource>(this IEnumerable<TSource> source, Func<TSource, bool> predicate)
         {
             // True when no element matches the predicate; an empty sequence gives true.
-            return !Enumerable.Any<TSource>(source, predicate);
+            return !source.Any(predicate);
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Calrara.Fx.Utilities
         /// Fallback text for every unauthorized response; the exception overload uses it only when
         /// the exception message is null, empty or whitespace.
         /// </summary>
-        const string UnAuthoriedMessage = "Unauthorized";
+        const string UnauthorizedMessage = "Unauthorized";
 
         public static ApiResponse CreateErrorResponse(string message, ApiResponseCodes status)
         {
@@ -52,7 +52,7 @@ namespace Calrara.Fx.Utilities
         {
             return new ApiResponse()
             {
-                ErrorMessage = UnAuthoriedMessage,
+                ErrorMessage = UnauthorizedMessage,
                 Success = false,
                 ResponseCode = ApiResponseCodes.UnAuthorized
             };
@@ -62,7 +62,7 @@ namespace Calrara.Fx.Utilities
         {
             return new ApiResponse<T>()
             {
-                ErrorMessage = UnAuthoriedMessage,
+                ErrorMessage = UnauthorizedMessage,
                 Success = false,
                 ResponseCode = ApiResponseCodes.UnAuthorized
             };
@@ -72,7 +72,7 @@ namespace Calrara.Fx.Utilities
         {
             return new ApiResponse<T>()
             {
-                ErrorMessage = string.IsNullOrWhiteSpace(exception.Message) ? UnAuthoriedMessage : exception.Message,
+                ErrorMessage = string.IsNullOrWhiteSpace(exception.Message) ? UnauthorizedMessage : exception.Message,
                 Success = false,
                 ResponseCode = ApiResponseCodes.UnAuthorized
             };

@@ -47,7 +47,7 @@ namespace Calrara.Fx.Utilities
                 result = result.Trim();
             }
             //Force all to lowercase
-            result = (result.ToLower());
+            result = result.ToLower();
 
 
             //norwegian characters and other

@@ -11,12 +11,12 @@ namespace Calrara.Fx.Utilities
     {
         /// <summary>
         /// If needed, (eg when keep alive at the polling timer is not needed) then stop the timer
-        /// <see cref="PollingTimerHelper.Stop"/>
+        /// <see cref="TimerUtils.PollingForActionCompletedAsync{T}"/>
         /// </summary>
         bool ShouldStop { get; set; }
 
         /// <summary>
-        /// If needed, update the result and it will be reflected in the <see cref="PollingTimerHelper.Result"/>
+        /// If needed, update the result and it will be reflected in the <see cref="TimerUtils.PollingForActionCompletedAsync{T}"/>
         /// </summary>
         T Result { get; set; }
     }

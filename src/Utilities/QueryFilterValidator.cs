@@ -111,14 +111,12 @@ namespace Calrara.Fx.Utilities
                 EnterprisePropertyDictionary = enterprisePropertyDict
             };
 
-            var validateExpressions = GetValidateExpression(this, false, propertyStore);
+            var validateExpression = GetValidateExpression(this, false, propertyStore);
 
             DataTable table = new DataTable();
             // The string contains only true, false, AND, OR and parentheses, so it is evaluated as
             // a constant DataColumn expression and the boxed result is unboxed to bool.
-            var result = (bool)table.Compute(validateExpressions, "");
-
-            return result;
+            return (bool)table.Compute(validateExpression, "");
         }
 
         /// <summary>
@@ -358,43 +356,43 @@ namespace Calrara.Fx.Utilities
         {
             var result = false;
             var fieldOperator = validator.Operator;
-            var propeprtyValue = propertyStore.EnterprisePropertyDictionary.GetNumber(validator.FieldName) ?? 0;
+            var propertyValue = propertyStore.EnterprisePropertyDictionary.GetNumber(validator.FieldName) ?? 0;
 
             switch (fieldOperator)
             {
                 case FilterOperator.Equals:
-                    if (propeprtyValue == requireValue)
+                    if (propertyValue == requireValue)
                     {
                         result = true;
                     }
                     break;
                 case FilterOperator.NotEqual:
-                    if (propeprtyValue != requireValue)
+                    if (propertyValue != requireValue)
                     {
                         result = true;
                     }
                     break;
                 case FilterOperator.GreaterEqual:
-                    if (propeprtyValue >= requireValue)
+                    if (propertyValue >= requireValue)
                     {
                         result = true;
                     }
                     break;
                 case FilterOperator.GreaterThan:
-                    if (propeprtyValue > requireValue)
+                    if (propertyValue > requireValue)
                     {
                         result = true;
                     }
                     break;
                 case FilterOperator.LessEqual:
-                    if (propeprtyValue <= requireValue)
+                    if (propertyValue <= requireValue)
                     {
                         result = true;
                     }
                     break;
 
                 case FilterOperator.LessThan:
-                    if (propeprtyValue < requireValue)
+                    if (propertyValue < requireValue)
                     {
                         result = true;
                     }
@@ -403,7 +401,7 @@ namespace Calrara.Fx.Utilities
                 // required 5 (0101) gives 13 & 5 = 5, so true; a required value of 0 always
                 // passes.
                 case FilterOperator.BitwiseAnd:
-                    if ((propeprtyValue & requireValue) == requireValue)
+                    if ((propertyValue & requireValue) == requireValue)
                     {
                         result = true;
                     }
@@ -411,7 +409,7 @@ namespace Calrara.Fx.Utilities
                 // Passes when none of the required bits are set: 13 & 2 = 0, so true; 13 & 4 = 4,
                 // so false.
                 case FilterOperator.BitwiseMissing:
-                    if ((propeprtyValue & requireValue) == 0)
+                    if ((propertyValue & requireValue) == 0)
                     {
                         result = true;
                     }
@@ -431,18 +429,18 @@ namespace Calrara.Fx.Utilities
         {
             var result = false;
             var fieldOperator = validator.Operator;
-            var propeprtyValue = propertyStore.EnterprisePropertyDictionary.GetText(validator.FieldName)?.Trim().ToLower() ?? "";
+            var propertyValue = propertyStore.EnterprisePropertyDictionary.GetText(validator.FieldName)?.Trim().ToLower() ?? "";
 
             switch (fieldOperator)
             {
                 case FilterOperator.Equals:
-                    if (propeprtyValue == requireValue)
+                    if (propertyValue == requireValue)
                     {
                         result = true;
                     }
                     break;
                 case FilterOperator.NotEqual:
-                    if (propeprtyValue != requireValue)
+                    if (propertyValue != requireValue)
                     {
                         result = true;
                     }
@@ -451,13 +449,13 @@ namespace Calrara.Fx.Utilities
                 // contained in every string, so it always passes Includes and always fails
                 // Excludes.
                 case FilterOperator.Includes:
-                    if (propeprtyValue.Contains(requireValue))
+                    if (propertyValue.Contains(requireValue))
                     {
                         result = true;
                     }
                     break;
                 case FilterOperator.Excludes:
-                    if (!propeprtyValue.Contains(requireValue))
+                    if (!propertyValue.Contains(requireValue))
                     {
                         result = true;
                     }
@@ -558,9 +556,7 @@ namespace Calrara.Fx.Utilities
             {
                 var validator = validators[i];
 
-                var validatorExp = GetValidateExpression(validator, true, propertyStore);
-
-                validateExpression += validatorExp;
+                validateExpression += GetValidateExpression(validator, true, propertyStore);
 
                 if (i < validators.Count - 1)
                 {

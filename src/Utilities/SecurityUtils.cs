@@ -65,10 +65,10 @@ public static class SecurityUtils
                             // Layout is salt (bytes 0–15), then IV (16–31), then ciphertext.
                             // Example: a 5-byte text pads to 16 bytes, giving 48 bytes in all, or
                             // 64 Base64 characters.
-                            var combinedStream = saltStringBytes.Concat(ivStringBytes).ToArray().Concat(memStream.ToArray()).ToArray();
+                            var combinedBytes = saltStringBytes.Concat(ivStringBytes).Concat(memStream.ToArray()).ToArray();
                             memStream.Close();
                             cryptoStream.Close();
-                            return Convert.ToBase64String(combinedStream);
+                            return Convert.ToBase64String(combinedBytes);
                         }
                     }
                 }
@@ -82,12 +82,12 @@ public static class SecurityUtils
     /// <returns>plainText</returns>
     public static string Decrypt(string cipherText, string passPhrase)
     {
-        var combinedStream = Convert.FromBase64String(cipherText);
+        var combinedBytes = Convert.FromBase64String(cipherText);
         // Slices the layout that Encrypt writes; the key must be derived from this same salt and
         // passphrase to decrypt.
-        var saltStringBytes = combinedStream.Take(Keysize / 8).ToArray();
-        var ivStringBytes = combinedStream.Skip(Keysize / 8).Take(Keysize / 8).ToArray();
-        var cipherTextBytes = combinedStream.Skip((Keysize / 8) + (Keysize / 8)).Take(combinedStream.Length - (Keysize / 8) - (Keysize / 8)).ToArray();
+        var saltStringBytes = combinedBytes.Take(Keysize / 8).ToArray();
+        var ivStringBytes = combinedBytes.Skip(Keysize / 8).Take(Keysize / 8).ToArray();
+        var cipherTextBytes = combinedBytes.Skip((Keysize / 8) + (Keysize / 8)).Take(combinedBytes.Length - (Keysize / 8) - (Keysize / 8)).ToArray();
 
         using (var password = new Rfc2898DeriveBytes(passPhrase, saltStringBytes, DerivationIterations, HashAlgorithmName.SHA1))
         {
@@ -152,17 +152,17 @@ public static class SecurityUtils
     /// </summary>
     public static string GenerateRandomString(bool useSHA512 = true, int? charLength = null)
     {
-        var _securityKey = "<hmac-key>";
+        var securityKey = "<hmac-key>";
         var guidStr = Guid.NewGuid().ToString();
 
         HMAC hmac;
         if (useSHA512)
         {
-            hmac = new HMACSHA512(Encoding.UTF8.GetBytes(_securityKey));
+            hmac = new HMACSHA512(Encoding.UTF8.GetBytes(securityKey));
         }
         else
         {
-            hmac = new HMACSHA256(Encoding.UTF8.GetBytes(_securityKey));
+            hmac = new HMACSHA256(Encoding.UTF8.GetBytes(securityKey));
         }
         string tokenKey = Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(guidStr)));
         hmac.Dispose();
@@ -264,7 +264,7 @@ public static class SecurityUtils
     /// </summary>
     public static bool ValidatePassword(string rawPassword)
     {
-        var hasMininumLength = false;
+        var hasMinimumLength = false;
         var hasLowercaseLetter = false;
         var hasUppercaseLetter = false;
         var hasDigit = false;
@@ -273,7 +273,7 @@ public static class SecurityUtils
         // Null, empty or whitespace-only input fails every rule and returns false.
         if(!string.IsNullOrWhiteSpace(rawPassword))
         {
-            hasMininumLength = rawPassword.Length >= 8;
+            hasMinimumLength = rawPassword.Length >= 8;
             if (Regex.IsMatch(rawPassword, "(?=.*[a-z])"))
             {
                 // Contains lowercase
@@ -301,6 +301,6 @@ public static class SecurityUtils
             }
         }
 
-        return hasMininumLength && hasLowercaseLetter && hasUppercaseLetter && hasSpecialCharacter && hasDigit;
+        return hasMinimumLength && hasLowercaseLetter && hasUppercaseLetter && hasSpecialCharacter && hasDigit;
     }
 }

@@ -40,8 +40,8 @@ public static class TimerUtils
                 // the timeout. It is checked only after a callback returns, so the callback always
                 // runs at least once. Example: with interval 5 and timeout 12, calls run near 0,
                 // 5, 10 and 15 seconds, and polling stops after the last one.
-                var elapseSeconds = (DateTimeOffset.UtcNow - timerState.StartTime).TotalSeconds;
-                if (elapseSeconds > timeoutSeconds)
+                var elapsedSeconds = (DateTimeOffset.UtcNow - timerState.StartTime).TotalSeconds;
+                if (elapsedSeconds > timeoutSeconds)
                 {
                     timerState.ShouldStop = true;
                 }

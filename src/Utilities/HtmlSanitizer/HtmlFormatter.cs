@@ -17,27 +17,27 @@ namespace Calrara.Fx.Utilities.HtmlSanitizer
         /// </summary>
         protected override string Attribute(IAttr attr)
         {
-            var namespacePrefix = attr.NamespaceUri;
+            var namespaceUri = attr.NamespaceUri;
             var name = attr.LocalName;
             var value = attr.Value;
 
             var attributeBuilder = new StringBuilder();
 
-            if (string.IsNullOrEmpty(namespacePrefix))
+            if (string.IsNullOrEmpty(namespaceUri))
             {
                 attributeBuilder.Append(name);
             }
-            else if (namespacePrefix == NamespaceNames.XmlUri)
+            else if (namespaceUri == NamespaceNames.XmlUri)
             {
                 attributeBuilder.Append(NamespaceNames.XmlPrefix).Append(':').Append(name);
             }
-            else if (namespacePrefix == NamespaceNames.XLinkUri)
+            else if (namespaceUri == NamespaceNames.XLinkUri)
             {
                 attributeBuilder.Append(NamespaceNames.XLinkPrefix).Append(':').Append(name);
             }
-            else if (namespacePrefix == NamespaceNames.XmlNsUri)
+            else if (namespaceUri == NamespaceNames.XmlNsUri)
             {
-                // For the XML namespace URI the name goes through XmlNamespaceLocalName rather
+                // For the xmlns namespace URI the name goes through XmlNamespaceLocalName rather
                 // than being prefixed directly.
                 attributeBuilder.Append(XmlNamespaceLocalName(name));
             }

@@ -19,17 +19,7 @@ namespace System.Net.Http
                 return default;
             }
 
-            // A parse error is rethrown unchanged, with its original stack trace.
-            try
-            {
-                var result = JsonConvert.DeserializeObject<T>(json);
-                return result;
-            }
-            catch (System.Exception e)
-            {
-                _ = e.Message;
-                throw;
-            }
+            return JsonConvert.DeserializeObject<T>(json);
         }
     }
 }

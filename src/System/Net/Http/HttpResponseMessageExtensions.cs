@@ -41,7 +41,7 @@ namespace System.Net.Http
                 if (response.ReasonPhrase.IsNotNull())
                     errorMessage += " - " + response.ReasonPhrase;
 
-                if (response.StatusCode.Equals(HttpStatusCode.Unauthorized) || response.StatusCode.Equals(HttpStatusCode.Forbidden))
+                if (response.StatusCode == HttpStatusCode.Unauthorized || response.StatusCode == HttpStatusCode.Forbidden)
                     throw new UnauthorizedAccessException(errorMessage);
 
                 // For other failures the body text is appended so the exception shows the server's
