@@ -13,9 +13,9 @@ namespace Calrara.Fx.AuditLogs
         /// <summary>
         /// Both numbers start at 0 unless set.
         /// </summary>
-        public int LowestAuditId { get; set; } = default!;
+        public int LowestAuditId { get; set; }
 
-        public int ResultLimit { get; set; } = default!;
+        public int ResultLimit { get; set; }
 
         /// <summary>
         /// Never null by default, so a fresh token carries an empty filter.

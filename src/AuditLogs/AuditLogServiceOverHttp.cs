@@ -25,11 +25,11 @@ namespace Calrara.Fx.AuditLogs
         protected override ICalraraCacheWithKeyHelper<ICalraraSynchronizedMemoryCache> CacheHelper { get; }
 
         public AuditLogServiceOverHttp(
-            IConfiguredHttpClient<CalraraServiceApi> omniaservice,
+            IConfiguredHttpClient<CalraraServiceApi> calraraService,
             CalraraTargetedSynchronizedMemoryCache cache)
         {
             // Every call goes through the configured client passed in.
-            AuditLogHttpClient = new(omniaservice);
+            AuditLogHttpClient = new(calraraService);
             CacheHelper = cache.Instance.AddKeyHelper(this);
         }
         protected override async ValueTask<AuditLogSettings?> GetSettingsInternalAsync()
@@ -57,7 +57,7 @@ namespace Calrara.Fx.AuditLogs
                 CalraraHttpClientWithUserCredential = calraraHttpClientWithUserCredential;
             }
 
-            public async ValueTask<Models.Shared.ApiResponse<AuditLog>> AddAsync(Models.AuditLogs.AuditLog log)
+            public async ValueTask<Models.Shared.ApiResponse<AuditLog>> AddAsync(AuditLog log)
             {
                 // The label names the call when the response is validated.
                 var response = await (await CalraraHttpClientWithUserCredential.PostAsJsonAsync(HttpContract.AuditLogService.Routes.AddAuditLogAsync, log)).ValidateAsync<Models.Shared.ApiResponse<AuditLog>>("AddAsync");
@@ -66,7 +66,7 @@ namespace Calrara.Fx.AuditLogs
                 return response;
             }
 
-            public async ValueTask<Models.Shared.ApiResponse<IList<AuditLog>>> AddLogsAsync(IList<Models.AuditLogs.AuditLog> logs)
+            public async ValueTask<Models.Shared.ApiResponse<IList<AuditLog>>> AddLogsAsync(IList<AuditLog> logs)
             {
                 var response = await (await CalraraHttpClientWithUserCredential.PostAsJsonAsync(HttpContract.AuditLogService.Routes.AddAuditLogsAsync, logs)).ValidateAsync<Models.Shared.ApiResponse<IList<AuditLog>>>("AddLogsAsync");
                 // A failed status throws here, so a partly failed batch is never returned as data.

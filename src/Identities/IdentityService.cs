@@ -58,8 +58,7 @@ internal class IdentityService : IdentityServiceBase, IIdentityService
         {
             // Two fresh empty lists (users and groups) are built on each call, so one caller
             // changing the result cannot affect another.
-            var emptyResult = new GroupMembers(new List<AuthenticatableIdentity>(), new List<GroupIdentity>());
-            return emptyResult;
+            return new GroupMembers(new List<AuthenticatableIdentity>(), new List<GroupIdentity>());
         }
     }
 
@@ -203,7 +202,7 @@ internal class IdentityService : IdentityServiceBase, IIdentityService
     {
         // The group is converted through Identity to string, and that string is sent as the
         // groupUid query parameter.
-        var response = await this.IdentityServiceOverHttp.CheckCurrentUserIsGroupOwnerAsync((string)(Identity)groupIdentity);
+        var response = await this.IdentityServiceOverHttp.CheckCurrentUserIsGroupOwnerAsync((string)groupIdentity);
         return response.Data;
     }
 

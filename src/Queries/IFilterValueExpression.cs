@@ -15,7 +15,7 @@ namespace Calrara.Fx.Queries
         /// <summary>
         /// The values are passed as a params array, so an empty call gives an empty set.
         /// </summary>
-        IFilterLogicalExpression In<T2>(params T2[] values);
+        IFilterLogicalExpression In<T>(params T[] values);
         IFilterLogicalExpression Like(string value);
         IFilterLogicalExpression IsNull();
         IFilterLogicalExpression IsNotNull();

@@ -84,7 +84,7 @@ public class QueryContext<TQuery, TResult> : ICalraraSingleQueryContext<TQuery, 
 
     public ICalraraQueryable<TQuery> AddQuery()
     {
-        ICalraraQueryable<TQuery>? queryBuilder = null;
+        ICalraraQueryable<TQuery>? queryBuilder;
 
         // A builder factory takes priority; otherwise a QueryBuilder is made from the query
         // factory and resolver, which the constructors that set no builder factory always supply.
@@ -94,8 +94,7 @@ public class QueryContext<TQuery, TResult> : ICalraraSingleQueryContext<TQuery, 
         }
         else
         {
-            var query = CreateQueryFunc!();
-            queryBuilder = new QueryBuilder<TQuery>(query, QueryFilterResolver!);
+            queryBuilder = new QueryBuilder<TQuery>(CreateQueryFunc!(), QueryFilterResolver!);
         }
 
         QueryBuilders.Add(queryBuilder);

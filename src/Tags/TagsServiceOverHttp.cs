@@ -42,7 +42,7 @@ internal class TagsServiceOverHttp : ITagsService
     /// The current-user client is resolved once, in the constructor, and reused for every call on
     /// this instance.
     /// </summary>
-    public TagsServiceHttpClient(IConfiguredHttpClient<CalraraServiceApi> omniaserviceApi) => CalraraHttpClientWithUserCredential = omniaserviceApi.RunAsCurrentUser(true);
+    public TagsServiceHttpClient(IConfiguredHttpClient<CalraraServiceApi> calraraServiceApi) => CalraraHttpClientWithUserCredential = calraraServiceApi.RunAsCurrentUser(true);
     
     public async ValueTask<ApiResponse<IEnumerable<Models.Tags.Tag>>> EnsureAsync(List<string> tagNames)
     {

@@ -75,7 +75,7 @@ internal class TargetingPropertyServiceWithoutCache : ITargetingPropertyServiceW
   /// Converts the identity to Identity and then to string, and the server uses that string as the
   /// user uid when clearing the cache.
   /// </summary>
-  public async ValueTask InvalidateUserTargetingPropertyResultCacheAsync(AuthenticatableIdentity userIdentity) => await TargetingPropertyHttpClient.InvalidateTargetingPropertyResultCacheAsync((string)(Identity)userIdentity);
+  public async ValueTask InvalidateUserTargetingPropertyResultCacheAsync(AuthenticatableIdentity userIdentity) => await TargetingPropertyHttpClient.InvalidateTargetingPropertyResultCacheAsync((string)userIdentity);
   
   public async Task TerminatePropertyAsync(Guid id) => await TargetingPropertyHttpClient.TerminatePropertyAsync(id);
   
