@@ -13,9 +13,9 @@ namespace Calrara.Fx.Http.Common
     public interface IServiceHttpClientConfigurationOptions
     {
         /// <summary>
-        /// Get omniapp specific service confugiration factory options. E.g Azurefunction, AzurestorageClient, MicrosoftGraph.
+        /// Get Calrara app specific service configuration factory options. E.g Azurefunction, AzurestorageClient, MicrosoftGraph.
         /// </summary>
-        IServiceImplHttpConfigOptions GetServiceImplemenationInterface<IServiceImplHttpConfigOptions>() where IServiceImplHttpConfigOptions : class;
+        TOptions GetServiceImplemenationInterface<TOptions>() where TOptions : class;
     }
 
 

@@ -7,10 +7,10 @@ namespace Calrara.Fx.Http.Internal
     /// Generic services are keyed by name; the logical connection defaults to the
     /// external-resources client.
     /// </summary>
-    public delegate HttpClient HttpClientFactoryForGenricServiceFunc(string uniqueName, System.Action<System.Net.Http.HttpClient> configureNewClient, string logicalConnectionName = "ExternalResourcesHttpClient");
+    public delegate HttpClient HttpClientFactoryForGenricServiceFunc(string uniqueName, Action<HttpClient> configureNewClient, string logicalConnectionName = "ExternalResourcesHttpClient");
     /// <summary>
     /// Calrara services are keyed by id; the configure callback is optional and defaults to null.
     /// </summary>
-    public delegate HttpClient HttpClientFactoryForCalraraServiceFunc(Guid calraraServiceId, System.Action<System.Net.Http.HttpClient> configureNewClient = null , string logicalConnectionName = "DefaultHttpClient");
+    public delegate HttpClient HttpClientFactoryForCalraraServiceFunc(Guid calraraServiceId, Action<HttpClient> configureNewClient = null, string logicalConnectionName = "DefaultHttpClient");
 
 }

@@ -25,15 +25,15 @@ namespace Calrara.Fx.Http.Preconfigured.HttpClients
             // without it throws rather than continuing without credentials.
             var serviceImplementation = configuredHttpClient.GetServiceImplemenationInterface<ICalraraServiceConfigurationOptions>();
             if (serviceImplementation.IsNull()) throw new NotImplementedException("CalraraServiceApi does not implement the expected interface ICalraraServiceConfigurationOptions");
-            var usingCuuent = configuredHttpClient.AddHttpRequestConfiguration(serviceImplementation.CurrentUserCredentials) as IConfiguredHttpClient<GenericCalraraServiceImp>;
+            var currentUserClient = configuredHttpClient.AddHttpRequestConfiguration(serviceImplementation.CurrentUserCredentials) as IConfiguredHttpClient<GenericCalraraServiceImp>;
             if (!fallBackToAppOnly)
             {
                 // The result of the removal replaces the client from the previous step, so the
                 // removal must run after the user credentials are added.
-                usingCuuent = usingCuuent.RemoveHttpRequestConfiguration(serviceImplementation.ServiceCredentials) as IConfiguredHttpClient<GenericCalraraServiceImp>;
+                currentUserClient = currentUserClient.RemoveHttpRequestConfiguration(serviceImplementation.ServiceCredentials) as IConfiguredHttpClient<GenericCalraraServiceImp>;
             }
 
-            return usingCuuent;
+            return currentUserClient;
         }
 
         public static IConfiguredHttpClient<GenericCalraraServiceImp> AsSystemUpdate<GenericCalraraServiceImp>(this IConfiguredHttpClient<GenericCalraraServiceImp> configuredHttpClient) where GenericCalraraServiceImp : CalraraServiceHttpClientBase

@@ -43,9 +43,9 @@ namespace Microsoft.Extensions.DependencyInjection
             {
                 // The extension id is checked only when this factory runs, so a wrong id fails
                 // when the singleton is first resolved, not at registration.
-                var appSync = sp.GetRequiredService<ICalraraExtensions>().All.FirstOrDefault(x => x.ExtensionId == extensionId);
+                var extension = sp.GetRequiredService<ICalraraExtensions>().All.FirstOrDefault(x => x.ExtensionId == extensionId);
 
-                if (appSync.IsNull())
+                if (extension.IsNull())
                 {
                     throw new ArgumentException($"Can't {nameof(AddSynchronizedCacheForExtension)} for extension id {extensionId} it's not matching a deployed extension. If running locally check your appsettings.");
                 }
@@ -53,9 +53,8 @@ namespace Microsoft.Extensions.DependencyInjection
                 var messageBusFactory = sp.GetRequiredService<IMessageBusFactory>();
                 // The cache is scoped to the extension id, so its messages go only to nodes of
                 // that extension.
-                var instance = new CalraraSynchronizedMemoryCache(sp.GetRequiredService<IMemoryCache>(), messageBusFactory, appSync.ExtensionId, sp.GetRequiredService<ILogger<CalraraSynchronizedMemoryCache>>(), sp.GetRequiredService<ILogFileService>());
-                var result = new RegisterSynchorizedCacheInstance(instance);
-                return result;
+                var instance = new CalraraSynchronizedMemoryCache(sp.GetRequiredService<IMemoryCache>(), messageBusFactory, extension.ExtensionId, sp.GetRequiredService<ILogger<CalraraSynchronizedMemoryCache>>(), sp.GetRequiredService<ILogFileService>());
+                return new RegisterSynchorizedCacheInstance(instance);
             });
             
             serviceCollection.AddSingleton<T>(sp =>
@@ -66,8 +65,8 @@ namespace Microsoft.Extensions.DependencyInjection
                 // First is used because the registration factory above already threw for an
                 // unknown id; if T is resolved on its own, an unknown id throws
                 // InvalidOperationException here.
-                var appSync = sp.GetRequiredService<ICalraraExtensions>().All.First(x => x.ExtensionId == extensionId);
-                var instance = synchronizedCacheProvider.GetForExtension(appSync);
+                var extension = sp.GetRequiredService<ICalraraExtensions>().All.First(x => x.ExtensionId == extensionId);
+                var instance = synchronizedCacheProvider.GetForExtension(extension);
 
                 return new T() { Instance = instance };
             });
@@ -153,8 +152,7 @@ namespace Microsoft.Extensions.DependencyInjection
             {
                 // The binding records only the implementation type; the resolver creates the
                 // instance.
-                var binding = new ScopedContextBinding(typeof(TImplementation));
-                return binding;
+                return new ScopedContextBinding(typeof(TImplementation));
             });
 
             // Add the Http Context to the scoped collection
@@ -170,7 +168,7 @@ namespace Microsoft.Extensions.DependencyInjection
         }
 
         /// <summary>
-        /// Add the necessary components to use the omni distributed cache
+        /// Add the necessary components to use the Calrara distributed cache
         /// </summary>
         public static IServiceCollection AddCalraraDistributedCache<T>(this IServiceCollection serviceCollection)
         {

@@ -28,13 +28,13 @@ namespace Calrara.Core.Http.Preconfigured.HttpClients
         public CalraraCloudServiceApi(HttpClientFactoryForCalraraServiceFunc httpClientFunc,
             IOptionsMonitor<CalraraAppSettings> calraraAppSettings,
             IHttpRequestConfiguration<CalraraCurrentServiceCredentials> serviceCredentials,
-            IHttpRequestConfiguration<IncludeUserCredentials> currentUuserCredentials,
+            IHttpRequestConfiguration<IncludeUserCredentials> currentUserCredentials,
             ICalraraScopedContext calraraScopedContext)
             : base(httpClientFunc,
                 new List<IAsyncHttpCalraraContextRequestConfiguration>(),
                 new List<IHttpCalraraContextRequestConfiguration>(),
                 serviceCredentials,
-                currentUuserCredentials,
+                currentUserCredentials,
                 calraraScopedContext)
         {
             CalraraAppSettings = calraraAppSettings;
