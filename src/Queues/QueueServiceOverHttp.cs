@@ -7,7 +7,7 @@ using Calrara.Fx.Models.Shared;
 namespace Calrara.Fx.Queues;
 
 /// <summary>
-/// Implements IQueryService by calling the remote queue service over HTTP and returning only the
+/// Implements IQueueService by calling the remote queue service over HTTP and returning only the
 /// Data payload of each response envelope.
 /// </summary>
 internal class QueueServiceOverHttp : IQueueService

@@ -36,5 +36,3 @@ public interface ICalraraCloudSyncTrackingService
     Task<TenantContact> GetTenantContactsAsync();
 
 }
-
-#nullable disable

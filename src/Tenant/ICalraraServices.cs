@@ -20,7 +20,7 @@ namespace Calrara.Fx.Tenant
         IList<ICalraraServiceDefinition> All { get; }
 
         /// <summary>
-        /// Get omina service(s) by extension
+        /// Get Calrara service(s) by extension
         /// </summary>
         /// <param name="extension"></param>
         /// <returns></returns>

@@ -26,7 +26,7 @@ namespace Calrara.Fx.VersionedLayouts
         /// A single call returns four separate references, named Everyone, Checkout, Latest and
         /// Published, so callers can compare them without further lookups.
         /// </summary>
-        ValueTask<(IVersionReference Everyone, IVersionReference Checkout, IVersionReference Latest, IVersionReference Published)> GetLayoutDefinitionLatestRef(IVersionedDataIdentifier layoutDataIdentifider);
+        ValueTask<(IVersionReference Everyone, IVersionReference Checkout, IVersionReference Latest, IVersionReference Published)> GetLayoutDefinitionLatestRef(IVersionedDataIdentifier layoutDataIdentifier);
         /// <summary>
         /// The new layout comes back paired with its definition already checked out. parentLayoutId
         /// defaults to null, so omitting it creates the layout without a parent.
@@ -61,7 +61,7 @@ namespace Calrara.Fx.VersionedLayouts
         /// takeOver defaults to false, so an ordinary call must opt in explicitly to take over a
         /// check-out.
         /// </summary>
-        ValueTask<ICheckedoutVersionedData<VersionedLayoutDefinition>> CheckOutLayoutDefinitionAsync(IVersionedDataIdentifier layoutDataIdentifider, bool takeOver = false);
+        ValueTask<ICheckedoutVersionedData<VersionedLayoutDefinition>> CheckOutLayoutDefinitionAsync(IVersionedDataIdentifier layoutDataIdentifier, bool takeOver = false);
         ValueTask<IVersionedData<VersionedLayoutDefinition>> DiscardLayoutDefinitionAsync(ICheckedoutVersionedData<VersionedLayoutDefinition> versionToDiscard);
         ValueTask<IList<IVersionInformation>> GetLayoutDefinitionVersionInformationAsync(IVersionedDataIdentifier layoutDataIdentifier);
 

@@ -13,16 +13,8 @@ namespace Calrara.Fx.VersionedLayouts
     /// </summary>
     public sealed class HttpContract
     {
-        public HttpContract()
-        {
-        }
-
         public class VersionedLayoutService
         {
-            public VersionedLayoutService()
-            {
-            }
-
             public static class Parameters
             {
                 /// <summary>
@@ -55,7 +47,7 @@ namespace Calrara.Fx.VersionedLayouts
                 ValueTask<ApiResponse<IVersionedData<VersionedLayoutDefinition>>> GetLayoutDefinitionVersion(int versionId);
 
                 ValueTask<ApiResponse<LatestReferenceResponse>> GetLayoutDefinitionLatestRef(
-                    IVersionedDataIdentifier layoutDataIdentifer);
+                    IVersionedDataIdentifier layoutDataIdentifier);
 
                 /// <summary>
                 /// Publishing takes a checked-in version rather than a checked-out copy, so the
@@ -88,7 +80,7 @@ namespace Calrara.Fx.VersionedLayouts
                     ICheckedoutVersionedData<VersionedLayoutDefinition> version);
 
                 ValueTask<ApiResponse<IList<IVersionInformation>>> GetLayoutDefinitionVersionInformation(
-                    IVersionedDataIdentifier layoutDataIdentifer);
+                    IVersionedDataIdentifier layoutDataIdentifier);
 
                 ValueTask<ApiResponse<IList<VersionedLayout>>> GetLayoutsByAppId(
                     Guid appInstanceId);
@@ -96,8 +88,7 @@ namespace Calrara.Fx.VersionedLayouts
                 ValueTask<ApiResponse<IList<VersionedLayout>>> GetLayoutsByAppIdAndDefinition(
                     Guid appInstanceId, VersionedLayoutDefinition versionedLayoutDefinition);
 
-                ValueTask<ApiResponse<IList<VersionedLayout>>> GetTenantScopedLayouts(
-                     );
+                ValueTask<ApiResponse<IList<VersionedLayout>>> GetTenantScopedLayouts();
 
                 ValueTask<ApiResponse<IList<VersionedLayout>>> GetTenantScopedLayoutsByDefinition(
                     VersionedLayoutDefinition versionedLayoutDefinition);

@@ -1,5 +1,3 @@
-using Calrara.Fx.Contexts.Scoped;
-
 namespace Calrara.Fx.Contexts.Scoped
 {
     /// <summary>
